@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.GUI
+{
+    public class HintsView : View
+    {
+       
+    }
+}

@@ -1,0 +1,75 @@
+namespace Game.Gameplay
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Plays voice clips, keeping a randomized cooldown between lines.
+    /// </summary>
+    public class ComponentSpeaker : AgentComponent
+    {
+        [SerializeField]
+        private FloatRange m_SpeakInterval = new FloatRange(3, 10);
+        private float      m_NextSpeakTime;
+
+        public AudioSource Audio { get; set; } = null;
+
+        public bool Speak(AudioClip clip, bool force = false)
+        {
+            if (clip == null)
+                return false;
+
+            if (GetCanSpeak() == false && force == false)
+                return false;
+
+            if (force == true)
+            {
+                // A forced line cuts off whatever this source is playing, including earlier
+                // one-shots.
+                Audio.Stop();
+            }
+
+            Audio.PlayOneShot(clip);
+            float speakInterval = m_SpeakInterval.GetRandomValue();
+
+            // The cooldown is never shorter than the clip, so lines cannot overlap unless forced.
+            if (clip.length > speakInterval)
+                speakInterval = clip.length;
+
+            // Despite the name this is a remaining-time countdown, decremented in OnUpdate, not an
+            // absolute time.
+            m_NextSpeakTime = speakInterval;
+
+            return true;
+        }
+
+        protected override void OnInitialize(Agent agent)
+        {
+            base.OnInitialize(agent);
+
+            Audio = this.GetComponentInChildren<AudioSource>("AudioSpeaker", true);
+        }
+
+        protected override void OnSpawn(Agent agent)
+        {
+            base.OnSpawn(agent);
+
+            // Each spawn starts with a random delay so characters do not all speak at once.
+            m_NextSpeakTime = m_SpeakInterval.GetRandomValue();
+        }
+
+        protected override void OnUpdate(float deltaTime)
+        {
+            base.OnUpdate(deltaTime);
+
+            if (m_NextSpeakTime > 0f)
+            {
+                m_NextSpeakTime -= deltaTime;
+            }
+        }
+
+        private bool GetCanSpeak()
+        {
+            return m_NextSpeakTime <= 0f;
+        }
+    }
+}

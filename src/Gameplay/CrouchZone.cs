@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Game.Gameplay
+{
+    public class CrouchZone : Trigger
+    {
+        /// <summary>
+        /// Only one flag is kept, so leaving any of several overlapping crouch zones clears it for
+        /// all.
+        /// </summary>
+        protected override void OnPlayerEnter(Player playerCollider)
+        {
+            base.OnPlayerEnter(playerCollider);
+
+            // Allow crouching here
+            GameplayDirector.Player.IsInCrouchingZone = true;
+        }
+
+        protected override void OnPlayerExit(Player playerCollider)
+        {
+            base.OnPlayerExit(playerCollider);
+
+            // Disallow crouching here
+            GameplayDirector.Player.IsInCrouchingZone = false;
+        }
+    }
+}
