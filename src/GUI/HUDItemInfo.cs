@@ -1,6 +1,5 @@
 namespace Game.GUI
 {
-	using DG.Tweening;
 	using UnityEngine;
 	using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 namespace Game.GUI
 {
-	using DG.Tweening;
 	using Game.Localization;
 	using Game.Settings;
 	using UnityEngine;

@@ -37,7 +37,7 @@ namespace Game.GUI
         {
             this.gameObject.SetActive(true);
             m_SceneName = sceneName;
-            m_SceneToDestroy = SceneManager.GetActiveScene();
+            m_SceneToDestroy = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
             StartCoroutine(LoadScene_Coroutine(sceneName));
         }
 
@@ -71,7 +71,7 @@ namespace Game.GUI
 
             // Activation is held back so the load stops at 0.9 progress. It is then allowed once
             // that threshold is reached, and isDone only becomes true after the scene activates.
-            var asyncOperation = SceneManager.LoadSceneAsync(sceneName);
+            var asyncOperation = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
             asyncOperation.allowSceneActivation = false;
 
             // Wait until the level finish loading
@@ -127,9 +127,9 @@ namespace Game.GUI
                 return;
 
             // find the scene manager instance in the loaded scene
-            for (int i = 0; i < SceneManager.sceneCount; ++i)
+            for (int i = 0; i < UnityEngine.SceneManagement.SceneManager.sceneCount; ++i)
             {
-                var scene = SceneManager.GetSceneAt(i);
+                var scene = UnityEngine.SceneManagement.SceneManager.GetSceneAt(i);
 
                 if (scene.name != m_SceneName)
                     continue;

@@ -15,7 +15,7 @@ namespace Game.GUI
         /// Reset to None on every open. Cancel sets Canceled without closing. Only the completed ad
         /// closes the view, and it stores the ad's result.
         /// </summary>
-        public EAdResult Result
+        public Game.EAdResult Result
         {
             get; private set;
         }
@@ -46,7 +46,7 @@ namespace Game.GUI
         {
             base.OnOpen();
 
-            Result = EAdResult.None;
+            Result = Game.EAdResult.None;
         }
 
         void OnButtonStartAdClicked()
@@ -57,10 +57,10 @@ namespace Game.GUI
 
         void OnButtonExitAdClicked()
         {
-            Result = EAdResult.Canceled;
+            Result = Game.EAdResult.Canceled;
         }
 
-        void OnVideoRewardCompleted(EAdResult result)
+        void OnVideoRewardCompleted(Game.EAdResult result)
         {
             Result = result;
             Close();

@@ -142,7 +142,7 @@ namespace Game.Gameplay
                 {
                     // Being hidden forces crouch movement and crouch speed.
                     bool isCrouching = m_PlayerOwner.IsCrouching || m_PlayerOwner.IsHidden == active;
-                    MovementType   = isCrouching ? EMovementType.Crouch : EMovementType.Walk;
+                    MovementType   = isCrouching ? EMovementType.Stealth : EMovementType.Walk;
                     // Assigning through CurrentSpeed applies the MovementSpeed attribute: Speed 4
                     // with attribute 0.25 gives 5.
                     CurrentSpeed   = isCrouching ? Owner.Settings.CrouchSpeed : Owner.Settings.Speed;

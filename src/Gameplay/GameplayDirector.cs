@@ -236,7 +236,7 @@ namespace Game.Gameplay {
 
 			SpawnManager.RespawnPlayer();
 			// Enemies are never spawned on EASY, so they are never respawned there either.
-			if (Difficulty.Type != EDifficulty.EASY) {
+			if (Difficulty.Type != EDifficulty.Easy) {
 				SpawnManager.RespawnEnemies();
 			}
 
@@ -442,7 +442,7 @@ namespace Game.Gameplay {
 			yield return new WaitForSeconds(1.0f);
 
 			SpawnManager.SpawnPlayer();
-			if (Difficulty.Type != EDifficulty.EASY) {
+			if (Difficulty.Type != EDifficulty.Easy) {
 				SpawnManager.SpawnEnemies();
 			}
 
@@ -487,12 +487,12 @@ namespace Game.Gameplay {
 				// Ask player for watching ad
 				var offerView = Scene.Frontend.Push<OfferExtraLifeView>();
 				// Polls each frame until the view records an ad result.
-				while (offerView.Result == EAdResult.None) {
+				while (offerView.Result == Game.EAdResult.None) {
 					yield return null;
 				}
 				offerView.Close();
 
-				if (offerView.Result == EAdResult.Completed) {
+				if (offerView.Result == Game.EAdResult.Completed) {
 					Lives = 1;
 				} else {
 					yield return FinishGame_Coroutine();

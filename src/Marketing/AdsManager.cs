@@ -44,9 +44,9 @@ namespace Game.Marketing
             return true;
         }
 
-        public static void ShowRewardedVideo(Action<EAdResult> callback)
+        public static void ShowRewardedVideo(Action<Game.EAdResult> callback)
         {
-           callback.SafeInvoke(EAdResult.Completed);
+           callback.SafeInvoke(Game.EAdResult.Completed);
         }
 
         private bool IsAvailable()

@@ -9,6 +9,7 @@ namespace Game.Gameplay.AI
 	{
 		TargetVisual = 0,
 		TargetObject = 1,
-		TargetLost = 2
+		TargetLost = 2,
+		None = 3
 	}
 }
