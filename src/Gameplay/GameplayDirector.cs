@@ -281,6 +281,7 @@ namespace Game.Gameplay {
 			SpawnPoints = GetComponentsInChildren<SpawnPoint>(false);
 
 			WaypointsManager = GetComponentInChildren<WaypointsManager>();
+			TrapsManager = GetComponentInChildren<TrapsManager>();
 			AudioManager = GetComponentInChildren<AudioManager>();
 			SpawnManager = GetComponentInChildren<SpawnManager>();
 			MoneyManager = GetComponentInChildren<MoneyManager>();
@@ -295,6 +296,7 @@ namespace Game.Gameplay {
 			MoneyManager.Initialize(this);
 			EmotesManager.Initialize(this);
 			EffectManager.Initialize(this);
+			TrapsManager.Initialize(this);
 
 			Player = SpawnManager.Player;
 
@@ -351,6 +353,7 @@ namespace Game.Gameplay {
 			var message = m_Messages[0];
 			m_Messages.RemoveAt(0);
 			Messages.Send(MessageID.Game.Message, this, message);
+			ScheduleNextPlayerSpeakMessage();
 		}
 
 		private void LoadGameplayObjects() {
@@ -445,10 +448,12 @@ namespace Game.Gameplay {
 			if (Difficulty.Type != EDifficulty.Easy) {
 				SpawnManager.SpawnEnemies();
 			}
+			SpawnManager.SpawnNPCs();
 
 			view.Close();
 
 			IsGameRunning = true;
+			ScheduleNextPlayerSpeakMessage();
 		}
 
 		private void CreateStartDateTime() {

@@ -84,6 +84,7 @@ namespace Game.Gameplay
         {
             if (!other.CompareTag("Player")) return;
 
+            Player = m_Director.Player;
             Messages.Send(MessageID.HidingPlace.AreaEnter, this);
         }
 
@@ -92,6 +93,7 @@ namespace Game.Gameplay
             if (!other.CompareTag("Player")) return;
 
             Messages.Send(MessageID.HidingPlace.AreaLeave, this);
+            Player = null;
         }
 
         private void OnDrawGizmos()

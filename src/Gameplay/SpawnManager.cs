@@ -163,6 +163,14 @@ namespace Game.Gameplay
 			m_SpawnedNPCs.Add(npc);
 		}
 
+		public void SpawnNPCs()
+		{
+			foreach (AgentSpawnPoint spawnPoint in m_NPCSpawnPoints)
+			{
+				SpawnNPC(spawnPoint as NPCSpawnPoint);
+			}
+		}
+
 		public void DespawnNPC(NPC npc)
 		{
 			npc.Despawn();
