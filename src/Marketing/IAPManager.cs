@@ -54,6 +54,7 @@ namespace Game.Marketing
 
         public void Initialize()
         {
+            IAPManager.Instance.InitializeIAPManager(OnInitCompleted);
         }
 
         public void RefreshPurchases()

@@ -34,6 +34,7 @@ namespace Game.Gameplay.AI
             
             Position = Vector3.zero;
             
+            IsInspected = false;
             IsValid = true;
         }
 

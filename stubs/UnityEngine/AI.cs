@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine (UnityEngine): plain .NET replacement so the game's scripts run without Unity.
+using System;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public sealed class NavMeshPath
+    {
+        internal Vector3[] m_Corners = new Vector3[0];
+
+        public NavMeshPath() { }
+
+        public Vector3[] corners { get { return m_Corners; } }
+        public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+        public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
+    }
+
+    /// <summary>The whole world is walkable: positions sample to themselves, paths are straight.</summary>
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, hit = true };
+            return true;
+        }
+
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.m_Corners = new[] { sourcePosition, targetPosition };
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+    }
+
+    public sealed class OffMeshLink : Behaviour
+    {
+    }
+
+    public struct OffMeshLinkData
+    {
+        public bool valid { get { return false; } }
+        public Vector3 startPos { get; internal set; }
+        public Vector3 endPos { get; internal set; }
+        public OffMeshLink offMeshLink { get { return null; } }
+    }
+
+    /// <summary>Walks straight (on its own height) to the destination at its speed each frame; never on an off-mesh link.</summary>
+    public sealed class NavMeshAgent : Behaviour
+    {
+        [SerializeField] float m_Speed = 3.5f;
+        [SerializeField] float m_AngularSpeed = 120f;
+        [SerializeField] float m_StoppingDistance;
+        [SerializeField] int m_AreaMask = NavMesh.AllAreas;
+        Vector3 m_Destination;
+        bool m_HasPath;
+
+        public float speed { get { return m_Speed; } set { m_Speed = value; } }
+        public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
+        public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
+        public int areaMask { get { return m_AreaMask; } set { m_AreaMask = value; } }
+        public bool isStopped { get; set; }
+        public bool updatePosition { get; set; } = true;
+        public bool updateRotation { get; set; } = true;
+        public Vector3 velocity { get; private set; }
+        public bool hasPath { get { return m_HasPath; } }
+        public bool pathPending { get { return false; } }
+        public bool isOnOffMeshLink { get { return false; } }
+        public OffMeshLinkData currentOffMeshLinkData { get { return default(OffMeshLinkData); } }
+        public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
+
+        public float remainingDistance
+        {
+            get { return m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0f; }
+        }
+
+        static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!m_EnabledState)
+            {
+                Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh.");
+                return false;
+            }
+            m_Destination = target;
+            m_HasPath = true;
+            return true;
+        }
+
+        public void ResetPath()
+        {
+            m_HasPath = false;
+            velocity = Vector3.zero;
+        }
+
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            ResetPath();
+            return true;
+        }
+
+        public void CompleteOffMeshLink() { }
+
+        internal override void EngineDisable() { ResetPath(); }
+
+        internal override void EngineTick()
+        {
+            velocity = Vector3.zero;
+            if (!m_HasPath || isStopped)
+                return;
+            var t = transform;
+            var offset = Flat(m_Destination - t.position);
+            float distance = offset.magnitude;
+            float dt = Time.deltaTime;
+            if (distance <= Math.Max(m_StoppingDistance, 1E-03f))
+            {
+                m_HasPath = false;
+                return;
+            }
+            if (dt <= 0f)
+                return;
+            var step = offset * (Math.Min(m_Speed * dt, distance) / distance);
+            if (updatePosition)
+                t.position += step;
+            velocity = step / dt;
+            if (updateRotation)
+                t.rotation = Quaternion.LookRotation(offset);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine (UnityEngine): plain .NET replacement so the game's scripts run without Unity.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    /// <summary>Keeps its parameters by StringToHash id (name- and hash-based calls meet) and the last state played.</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
+
+        public float speed { get; set; } = 1f;
+
+        /// <summary>The hash of the state last started with Play (0 before).</summary>
+        internal int m_StateHash;
+
+        /// <summary>CRC-32 of the name, so the id is the same in every run.</summary>
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in Encoding.UTF8.GetBytes(name ?? string.Empty))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+            }
+            return (int)~crc;
+        }
+
+        T Get<T>(int id)
+        {
+            object value;
+            return m_Parameters.TryGetValue(id, out value) && value is T ? (T)value : default(T);
+        }
+
+        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
+        public bool GetBool(int id) { return Get<bool>(id); }
+        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
+        public float GetFloat(int id) { return Get<float>(id); }
+        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
+        public int GetInteger(int id) { return Get<int>(id); }
+        public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetBool(int id, bool value) { m_Parameters[id] = value; }
+        public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetFloat(int id, float value) { m_Parameters[id] = value; }
+        public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { m_Parameters[id] = value; }
+        public void SetTrigger(string name) { m_Parameters[StringToHash(name)] = true; }
+        public void SetTrigger(int id) { m_Parameters[id] = true; }
+        public void ResetTrigger(string name) { m_Parameters[StringToHash(name)] = false; }
+        public void ResetTrigger(int id) { m_Parameters[id] = false; }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            m_StateHash = StringToHash(stateName);
+        }
+
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            m_StateHash = stateNameHash;
+        }
+    }
+}

@@ -1,0 +1,247 @@
+// Stand-in for the Unity engine (UnityEngine): plain .NET replacement so the game's scripts run without Unity.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+    /// <summary>Logs one line each to standard output ("Error: " / "Warning: " before those kinds).</summary>
+    public static class Debug
+    {
+        internal static void Write(string prefix, object message)
+        {
+            Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void Log(object message) { Write(string.Empty, message); }
+        public static void Log(object message, Object context) { Write(string.Empty, message); }
+        public static void LogFormat(string format, params object[] args) { Write(string.Empty, string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("Error: ", exception); }
+        public static void Break() { }
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public static class Application
+    {
+        internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
+
+        public static string identifier { get { return "com.game.stealth"; } }
+        public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
+        public static void OpenURL(string url) { Debug.Write(string.Empty, "OpenURL: " + url); }
+    }
+
+    public static class Time
+    {
+        internal static double s_Time, s_UnscaledTime, s_LevelLoadTime;
+        internal static int s_FrameCount;
+        static float s_TimeScale = 1f;
+
+        internal static void Reset()
+        {
+            s_Time = s_UnscaledTime = s_LevelLoadTime = 0.0;
+            s_FrameCount = 0;
+            s_TimeScale = 1f;
+        }
+
+        public static float deltaTime { get { return EngineHost.FrameTime * s_TimeScale; } }
+        public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
+        public static float time { get { return (float)s_Time; } }
+        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
+        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
+        public static int frameCount { get { return s_FrameCount; } }
+
+        public static float timeScale
+        {
+            get { return s_TimeScale; }
+            set { s_TimeScale = Math.Max(0f, value); }
+        }
+    }
+
+    /// <summary>Kept in memory only.</summary>
+    public static class PlayerPrefs
+    {
+        internal static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+
+        static T Get<T>(string key, T defaultValue)
+        {
+            object value;
+            return s_Values.TryGetValue(key, out value) && value is T ? (T)value : defaultValue;
+        }
+
+        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
+        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        public static void SetInt(string key, int value) { s_Values[key] = value; }
+        public static void SetFloat(string key, float value) { s_Values[key] = value; }
+        public static void SetString(string key, string value) { s_Values[key] = value; }
+        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { s_Values.Remove(key); }
+        public static void DeleteAll() { s_Values.Clear(); }
+        public static void Save() { }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly string m_Text;
+
+        public TextAsset() : this(string.Empty) { }
+        public TextAsset(string text) { m_Text = text ?? string.Empty; }
+
+        public string text { get { return m_Text; } }
+        public override string ToString() { return m_Text; }
+    }
+
+    public static class Resources
+    {
+        static readonly string[] s_TextExtensions = { ".txt", ".csv", ".json", ".bytes" };
+
+        public static T Load<T>(string path) where T : Object
+        {
+            Object asset;
+            if (Engine.s_Assets.TryGetValue(path, out asset))
+                return asset as T;
+            if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object))
+                return null;
+            foreach (var extension in s_TextExtensions)
+            {
+                var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
+                if (File.Exists(file))
+                    return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } as T;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>Editor drawing: nothing is drawn.</summary>
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly string[] s_Names = new string[32];
+
+        static LayerMask()
+        {
+            s_Names[0] = "Default";
+            s_Names[1] = "TransparentFX";
+            s_Names[2] = "Ignore Raycast";
+            s_Names[4] = "Water";
+            s_Names[5] = "UI";
+            s_Names[8] = "Player";
+            s_Names[9] = "Enemy";
+            s_Names[10] = "Interaction";
+            s_Names[11] = "Pickup";
+            s_Names[12] = "Interactive";
+        }
+
+        [SerializeField] int m_Mask;
+
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
+
+        public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? string.Empty : string.Empty; }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (var name in layerNames)
+            {
+                int layer = NameToLayer(name);
+                if (layer >= 0)
+                    mask |= 1 << layer;
+            }
+            return mask;
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        [SerializeField] float m_FieldOfView = 60f;
+
+        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
+
+        /// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in Engine.LiveComponents())
+                {
+                    var camera = c as Camera;
+                    if (camera != null && camera.m_EnabledState && camera.CompareTag("MainCamera"))
+                        return camera;
+                }
+                return null;
+            }
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] float m_Alpha = 1f;
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] bool m_BlocksRaycasts = true;
+
+        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        internal override void EngineDisable() { isPlaying = false; }
+    }
+
+    /// <summary>An opaque image asset.</summary>
+    public sealed class Sprite : Object
+    {
+        internal Sprite() { }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsTrue(bool condition)
+        {
+            if (!condition)
+                Debug.LogError("Assertion failed");
+        }
+    }
+}
