@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -12,7 +10,7 @@ using Game.Settings;
 namespace Game.Content
 {
     /// <summary>
-    /// The prefabs (player, guard, visitor, pickup, money, effects, trap) and the settings assets
+    /// The prefabs (player, guard, visitor, pickups, money, effects, trap) and the settings assets
     /// that Unity keeps as editor files: GameSettings and one SettingsAsset per category, registered
     /// under their Resources paths. Texts are ids of the language table (2000-2999).
     /// </summary>
@@ -37,9 +35,10 @@ namespace Game.Content
         private const int LAYER_PICKUP = 11;
 
         /// <summary>
-        /// The pickup prefab: one serves every item, which gets its settings at Initialize.
+        /// The hot cocoa's pickup, which the level places; every item has a pickup prefab named
+        /// after it.
         /// </summary>
-        public static Pickup PickupPrefab { get; private set; }
+        public static Pickup CocoaPrefab { get; private set; }
         public static Money MoneyPrefab { get; private set; }
         public static Trap TrapPrefab { get; private set; }
         public static GameplayEffect SpawnEffectPrefab { get; private set; }
@@ -54,16 +53,15 @@ namespace Game.Content
             SpawnEffectPrefab = CreateEffect("EffectSpawn", 1.0f);
             MoneyEffectPrefab = CreateEffect("EffectMoney", 1.5f);
             ParalyseEffectPrefab = CreateEffect("EffectParalyse", 0.0f);
-            PickupPrefab = CreatePickup();
             MoneyPrefab = CreateMoney();
             TrapPrefab = CreateTrap();
 
             var assets = new Dictionary<string, UnityEngine.Object>();
             assets.Add("Settings/GameSettings", CreateGameSettings());
             assets.Add("Settings/Settings_Agents", CreateAsset("Settings_Agents",
-                Agent<AgentSettings>("Player", 2100, CreatePlayer(), 2.0f, 1.0f),
-                Agent<AgentSettings>("Guard", 2102, CreateGuard(), 1.5f, 0.0f),
-                Agent<NPCSettings>("Visitor", 2104, CreateVisitor(), 1.5f, 0.0f)));
+                Agent<AgentSettings>("Player", 2100, CreatePlayer(), 2.0f, 4.0f, 1.0f),
+                Agent<AgentSettings>("Guard", 2102, CreateGuard(), 1.5f, 2.5f, 0.0f),
+                Agent<NPCSettings>("Visitor", 2104, CreateVisitor(), 1.5f, 3.0f, 0.0f)));
             assets.Add("Settings/Settings_Items", CreateAsset("Settings_Items",
                 Item<ItemSettings>("Scarf", 2200),
                 Item<ItemSettings>("Teapot", 2202).Set("RequiredItems", new[] { KEY_ID }).Set("IsHeavyObject", true),
@@ -74,10 +72,7 @@ namespace Game.Content
                 Item<InventoryItemSettings>("Key", 2300),
                 Item<InventoryItemSettings>("Coin", 2302)));
             assets.Add("Settings/Settings_Boosters", CreateAsset("Settings_Boosters",
-                Item<BoosterItemSettings>("Cocoa", 2400).Set("Modifiers", new[]
-                {
-                    new AttributeData { Type = EAttributeType.MovementSpeed, Value = 0.5f, Duration = 20.0f }
-                })));
+                Cocoa()));
             assets.Add("Settings/Settings_Persons", CreateAsset("Settings_Persons",
                 Person("Mother", 2500, new IntRange(2, 3),
                     Wish(SCARF_ID, EWishPriority.Normal, EWishPriority.VeryHigh),
@@ -176,13 +171,14 @@ namespace Game.Content
             return settings;
         }
 
-        private static T Agent<T>(string id, int nameID, Agent prefab, float speed, float crouchSpeed) where T : AgentSettings
+        private static T Agent<T>(string id, int nameID, Agent prefab, float speed, float runSpeed, float crouchSpeed) where T : AgentSettings
         {
             T settings = Entry<T>(id, nameID);
             settings.Prefab = prefab;
             settings.Speed = speed;
-            settings.RunSpeed = speed * 2.0f;
+            settings.RunSpeed = runSpeed;
             settings.CrouchSpeed = crouchSpeed;
+            settings.ChatIcons = new Sprite[0];
             settings.PlayerInBoxEmoteID = "Emote.PlayerInBox";
             settings.EmoteReuseTime = new FloatRange(5.0f, 10.0f);
             return settings;
@@ -191,9 +187,21 @@ namespace Game.Content
         private static T Item<T>(string id, int nameID) where T : ItemSettings
         {
             T settings = Entry<T>(id, nameID);
+            settings.m_Icon = Icon(id);
             settings.RequiredItems = new string[0];
-            settings.Prefab = PickupPrefab;
+            settings.Prefab = CreatePickup(id);
             return settings;
+        }
+
+        private static BoosterItemSettings Cocoa()
+        {
+            BoosterItemSettings cocoa = Item<BoosterItemSettings>("Cocoa", 2400);
+            cocoa.Modifiers = new[]
+            {
+                new AttributeData { Type = EAttributeType.MovementSpeed, Value = 0.5f, Duration = 20.0f }
+            };
+            CocoaPrefab = cocoa.Prefab;
+            return cocoa;
         }
 
         private static PersonSettings Person(string id, int nameID, IntRange amount, params WishListItem[] wishes)
@@ -217,6 +225,17 @@ namespace Game.Content
             var settings = Entry<EmoteSettings>(id, nameID);
             settings.Sounds = new Sounds();
             return settings;
+        }
+
+        /// <summary>
+        /// A blank placeholder icon named after its item.
+        /// </summary>
+        private static Sprite Icon(string name)
+        {
+            const int SIZE = 64;
+            Sprite icon = Sprite.Create(new Texture2D(SIZE, SIZE), new Rect(0.0f, 0.0f, SIZE, SIZE), new Vector2(0.5f, 0.5f));
+            icon.name = name;
+            return icon;
         }
 
         #endregion
@@ -297,7 +316,7 @@ namespace Game.Content
 
         /// <summary>
         /// An agent's object with its animator, its audio source and the "AudioSpeaker" child the
-        /// speaker talks through; it stays inactive until spawned.
+        /// speaker talks through.
         /// </summary>
         private static GameObject CreateAgentRoot(string name, string tag, int layer)
         {
@@ -310,9 +329,9 @@ namespace Game.Content
             return root;
         }
 
-        private static Pickup CreatePickup()
+        private static Pickup CreatePickup(string name)
         {
-            var pickup = ContentUtils.Create<Pickup>("Pickup");
+            var pickup = ContentUtils.Create<Pickup>(name);
             pickup.gameObject.layer = LAYER_PICKUP;
             pickup.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
             return pickup;
@@ -345,18 +364,5 @@ namespace Game.Content
         }
 
         #endregion
-
-        /// <summary>
-        /// The MoneyManager's price-to-effect entries (its private MoneyEffect class).
-        /// </summary>
-        public static Array MoneyEffects(EPriceType price, GameplayEffect effect)
-        {
-            Type type = typeof(MoneyManager).GetNestedType("MoneyEffect", BindingFlags.NonPublic);
-            object entry = Activator.CreateInstance(type, true);
-            entry.Set("Price", price).Set("Effect", effect);
-            Array entries = Array.CreateInstance(type, 1);
-            entries.SetValue(entry, 0);
-            return entries;
-        }
     }
 }

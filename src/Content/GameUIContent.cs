@@ -29,8 +29,9 @@ namespace Game.Content
 
             BuildHUD(ContentUtils.Create<InGameScreen>("InGameScreen", frontend.transform).transform);
 
-            // The layout's first active view is the one the Frontend opens; GameSuccessView is
-            // active too, because it finds its trophies among its active children.
+            // The layout's first active view is the one the Frontend opens (it deactivates the
+            // others); GameSuccessView is active too, as it finds its trophies among its active
+            // children when it initializes.
             BuildGameplayStartView(frontend.transform);
             BuildBustedView(frontend.transform);
             BuildRespawnView(frontend.transform);
@@ -46,6 +47,7 @@ namespace Game.Content
 
         private static void BuildHUD(Transform hud)
         {
+            // One life item per possible life (GameSettings.MaxLives).
             Transform lives = UIContent.Element<HUDLivesControl>("HUDLivesControl", hud).transform;
             for (int i = 1; i <= 4; i++)
             {

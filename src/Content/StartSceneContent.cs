@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Game.GUI;
 using Game.Gameplay;
 
@@ -58,7 +59,7 @@ namespace Game.Content
         }
 
         /// <summary>
-        /// One item per difficulty (DEBUG aside), each named as its difficulty and labelled.
+        /// One item per difficulty (DEBUG aside).
         /// </summary>
         private static void BuildDifficultySelectionView(Transform frontend)
         {
@@ -75,10 +76,15 @@ namespace Game.Content
             UIContent.Button("ButtonBack", view, 1015);
         }
 
+        /// <summary>
+        /// "DifficultyEasy" with its label "Easy"; a tap on the label reaches the item.
+        /// </summary>
         private static void Item(Transform items, EDifficulty difficulty, int labelID)
         {
-            var item = UIContent.Label(difficulty.ToString(), items, labelID);
-            item.gameObject.AddComponent<DifficultyItem>().Set("m_Difficulty", difficulty);
+            var item = ContentUtils.Create<DifficultyItem>("Difficulty" + difficulty, items);
+            item.Set("m_Difficulty", difficulty);
+            item.gameObject.AddComponent<Image>();
+            UIContent.Label(difficulty.ToString(), item.transform, labelID);
         }
 
         private static void BuildRateUsView(Transform frontend)

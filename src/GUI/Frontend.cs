@@ -67,9 +67,24 @@ namespace Game.GUI
             foreach (var screen in m_Screens)
                 screen.Initialize(this);
 
-            var view = Behaviours.Find(obj => obj is View && obj.gameObject.activeSelf) as View;
-            if (view != null)
-                Open(view, m_Views);
+            // The first view the layout has active is opened; any other active one is deactivated.
+            View open = null;
+            foreach (var behaviour in Behaviours)
+            {
+                var view = behaviour as View;
+                if (view == null || !view.gameObject.activeSelf)
+                    continue;
+
+                if (open == null)
+                {
+                    open = view;
+                    Open(view, m_Views);
+                }
+                else
+                {
+                    view.gameObject.SetActive(false);
+                }
+            }
 
             IsInitialized = true;
         }

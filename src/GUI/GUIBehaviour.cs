@@ -13,6 +13,7 @@ namespace Game.GUI
         public void Show()
         {
             SetActive(true);
+            JoinFrontend();
             OnShow();
         }
 
@@ -58,20 +59,29 @@ namespace Game.GUI
         {
         }
 
-        /// <summary>
-        /// A copy made at run time (a pooled item) joins the initialized Frontend above it.
-        /// </summary>
         void Awake()
         {
-            var frontend = GetComponentInParent<Frontend>();
-            if (Frontend == null && frontend != null && frontend.IsInitialized)
-                frontend.Add(this);
+            JoinFrontend();
         }
 
         void Update()
         {
             if (Frontend != null)
                 OnUpdate();
+        }
+
+        /// <summary>
+        /// A copy made at run time (a pooled item) joins the initialized Frontend above it when it
+        /// wakes or is shown.
+        /// </summary>
+        void JoinFrontend()
+        {
+            if (Frontend != null)
+                return;
+
+            var frontend = GetComponentInParent<Frontend>();
+            if (frontend != null && frontend.IsInitialized)
+                frontend.Add(this);
         }
     }
 }

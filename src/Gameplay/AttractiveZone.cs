@@ -120,10 +120,11 @@ namespace Game.Gameplay
 
             float deltaTime = Time.deltaTime;
 
-            // Time deactivated
+            // Time deactivated; the zone is active again once the time has run out.
             if (m_DisabledTime > 0.0f)
             {
                 m_DisabledTime -= deltaTime;
+                IsActive = m_DisabledTime <= 0.0f;
                 return;
             }
 

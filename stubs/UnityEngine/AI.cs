@@ -8,9 +8,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
     }
 
     public sealed class NavMeshPath
@@ -21,7 +18,6 @@ namespace UnityEngine.AI
 
         public Vector3[] corners { get { return m_Corners; } }
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { m_Corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     /// <summary>The whole world is walkable: positions sample to themselves, paths are straight.</summary>
@@ -31,7 +27,7 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, hit = true };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
 
@@ -49,9 +45,7 @@ namespace UnityEngine.AI
 
     public struct OffMeshLinkData
     {
-        public bool valid { get { return false; } }
-        public Vector3 startPos { get; internal set; }
-        public Vector3 endPos { get; internal set; }
+        public Vector3 endPos { get { return Vector3.zero; } }
         public OffMeshLink offMeshLink { get { return null; } }
     }
 
@@ -59,25 +53,18 @@ namespace UnityEngine.AI
     public sealed class NavMeshAgent : Behaviour
     {
         [SerializeField] float m_Speed = 3.5f;
-        [SerializeField] float m_AngularSpeed = 120f;
-        [SerializeField] float m_StoppingDistance;
         [SerializeField] int m_AreaMask = NavMesh.AllAreas;
         Vector3 m_Destination;
         bool m_HasPath;
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
-        public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
         public int areaMask { get { return m_AreaMask; } set { m_AreaMask = value; } }
         public bool isStopped { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public Vector3 velocity { get; private set; }
-        public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
         public bool isOnOffMeshLink { get { return false; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return default(OffMeshLinkData); } }
-        public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
 
         public float remainingDistance
         {
@@ -98,22 +85,13 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void ResetPath()
+        public void CompleteOffMeshLink() { }
+
+        internal override void EngineDisable()
         {
             m_HasPath = false;
             velocity = Vector3.zero;
         }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
-
-        public void CompleteOffMeshLink() { }
-
-        internal override void EngineDisable() { ResetPath(); }
 
         internal override void EngineTick()
         {
@@ -124,7 +102,7 @@ namespace UnityEngine.AI
             var offset = Flat(m_Destination - t.position);
             float distance = offset.magnitude;
             float dt = Time.deltaTime;
-            if (distance <= Math.Max(m_StoppingDistance, 1E-03f))
+            if (distance <= 1E-03f)
             {
                 m_HasPath = false;
                 return;

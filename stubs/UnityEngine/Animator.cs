@@ -6,15 +6,10 @@ namespace UnityEngine
 {
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
-    /// <summary>Keeps its parameters by StringToHash id (name- and hash-based calls meet) and the last state played.</summary>
+    /// <summary>Keeps its parameters by StringToHash id (name- and hash-based calls meet); there are no states to play.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
-
-        public float speed { get; set; } = 1f;
-
-        /// <summary>The hash of the state last started with Play (0 before).</summary>
-        internal int m_StateHash;
 
         /// <summary>CRC-32 of the name, so the id is the same in every run.</summary>
         public static int StringToHash(string name)
@@ -49,17 +44,7 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { m_Parameters[id] = value; }
         public void SetTrigger(string name) { m_Parameters[StringToHash(name)] = true; }
         public void SetTrigger(int id) { m_Parameters[id] = true; }
-        public void ResetTrigger(string name) { m_Parameters[StringToHash(name)] = false; }
-        public void ResetTrigger(int id) { m_Parameters[id] = false; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            m_StateHash = StringToHash(stateName);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            m_StateHash = stateNameHash;
-        }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
     }
 }

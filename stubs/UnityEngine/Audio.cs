@@ -6,18 +6,15 @@ namespace UnityEngine
     /// <summary>A sound asset; only its length matters (blank placeholders come from Create).</summary>
     public sealed class AudioClip : Object
     {
-        int m_Samples, m_Channels, m_Frequency;
+        int m_Samples, m_Frequency;
 
         AudioClip() { }
 
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-        public int samples { get { return m_Samples; } }
-        public int channels { get { return m_Channels; } }
-        public int frequency { get { return m_Frequency; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { m_Name = name ?? string.Empty, m_Samples = lengthSamples, m_Channels = channels, m_Frequency = frequency };
+            return new AudioClip { m_Name = name ?? string.Empty, m_Samples = lengthSamples, m_Frequency = frequency };
         }
     }
 

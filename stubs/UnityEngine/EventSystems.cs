@@ -6,7 +6,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
     public abstract class UIBehaviour : MonoBehaviour
     {
@@ -15,14 +14,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -40,7 +32,6 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get { return m_Selected; } }
 
         public void SetSelectedGameObject(GameObject selected) { m_Selected = selected; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { m_Selected = selected; }
 
         internal override void EngineEnable()
         {

@@ -12,8 +12,6 @@ namespace UnityEngine
         internal Engine.SceneData m_Scene;   // set on root objects only
         bool m_ActiveSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             m_Name = name ?? string.Empty;

@@ -8,11 +8,8 @@ namespace UnityEngine
         None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -20,7 +17,6 @@ namespace UnityEngine
     public static class Cursor
     {
         public static CursorLockMode lockState { get; set; }
-        public static bool visible { get; set; } = true;
     }
 
     /// <summary>Keys and buttons go down for one frame and up in the next; axes are held as set by the host.</summary>
@@ -29,7 +25,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
         static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
         internal static HashSet<string> s_PendingButtons = new HashSet<string>();
-        static HashSet<string> s_ButtonsDown = new HashSet<string>(), s_ButtonsUp = new HashSet<string>();
+        static HashSet<string> s_ButtonsDown = new HashSet<string>();
         internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
         internal static void Reset()
@@ -39,7 +35,6 @@ namespace UnityEngine
             s_KeysUp = new HashSet<KeyCode>();
             s_PendingButtons = new HashSet<string>();
             s_ButtonsDown = new HashSet<string>();
-            s_ButtonsUp = new HashSet<string>();
             s_Axes.Clear();
         }
 
@@ -48,7 +43,6 @@ namespace UnityEngine
             s_KeysUp = s_KeysDown;
             s_KeysDown = s_PendingKeys;
             s_PendingKeys = new HashSet<KeyCode>();
-            s_ButtonsUp = s_ButtonsDown;
             s_ButtonsDown = s_PendingButtons;
             s_PendingButtons = new HashSet<string>();
         }
@@ -59,12 +53,8 @@ namespace UnityEngine
             return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
-        public static bool GetButton(string buttonName) { return s_ButtonsDown.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_ButtonsDown.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return s_ButtonsUp.Contains(buttonName); }
     }
 }

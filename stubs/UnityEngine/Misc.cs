@@ -19,7 +19,6 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write(string.Empty, string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
@@ -46,13 +45,13 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double s_Time, s_UnscaledTime, s_LevelLoadTime;
+        internal static double s_Time, s_LevelLoadTime;
         internal static int s_FrameCount;
         static float s_TimeScale = 1f;
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_LevelLoadTime = 0.0;
+            s_Time = s_LevelLoadTime = 0.0;
             s_FrameCount = 0;
             s_TimeScale = 1f;
         }
@@ -60,9 +59,7 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineHost.FrameTime * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
         public static float time { get { return (float)s_Time; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
-        public static int frameCount { get { return s_FrameCount; } }
 
         public static float timeScale
         {
@@ -84,12 +81,8 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
-        public static void SetString(string key, string value) { s_Values[key] = value; }
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
         public static void Save() { }
     }
@@ -98,7 +91,6 @@ namespace UnityEngine
     {
         readonly string m_Text;
 
-        public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { m_Text = text ?? string.Empty; }
 
         public string text { get { return m_Text; } }
@@ -130,12 +122,9 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static Matrix4x4 matrix { get; set; }
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
     }
 
@@ -158,15 +147,7 @@ namespace UnityEngine
             s_Names[12] = "Interactive";
         }
 
-        [SerializeField] int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
-
         public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? string.Empty : string.Empty; }
 
         public static int GetMask(params string[] layerNames)
         {
@@ -206,26 +187,35 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] bool m_BlocksRaycasts = true;
 
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
     }
 
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        internal override void EngineDisable() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
+    }
+
+    /// <summary>A blank texture: only its size is kept.</summary>
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; private set; }
+        public int height { get; private set; }
     }
 
     /// <summary>An opaque image asset.</summary>
     public sealed class Sprite : Object
     {
-        internal Sprite() { }
+        Sprite() { }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 }
 

@@ -248,14 +248,14 @@ namespace UnityEngine
 
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
-        public Vector3 velocity { get; set; }
+        Vector3 m_Velocity;
 
         internal override void EngineTick()
         {
             if (m_IsKinematic)
                 return;
             float dt = Time.deltaTime;
-            var v = velocity;
+            var v = m_Velocity;
             if (m_UseGravity)
                 v.y -= 9.81f * dt;
             var t = transform;
@@ -269,13 +269,12 @@ namespace UnityEngine
                 t.position += new Vector3(0f, -bottom, 0f);
                 v = Vector3.zero;
             }
-            velocity = v;
+            m_Velocity = v;
         }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 

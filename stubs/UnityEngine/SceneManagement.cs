@@ -26,9 +26,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(Engine.SceneData data) { m_Data = data; }
 
         public string name { get { return m_Data == null ? null : m_Data.Name; } }
-        public bool isLoaded { get { return m_Data != null && m_Data.Loaded; } }
-        public bool IsValid() { return m_Data != null; }
-        public int rootCount { get { return m_Data == null ? 0 : m_Data.Roots.Count; } }
         public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : m_Data.Roots.ToArray(); }
     }
 

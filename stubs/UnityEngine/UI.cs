@@ -87,7 +87,7 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData eventData) { Select(); }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -102,8 +102,6 @@ namespace UnityEngine.UI
             if (IsActive() && IsInteractable())
                 m_OnClick.Invoke();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { OnPointerClick(null); }
     }
 
     public class Slider : Selectable
@@ -113,29 +111,19 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
 
         /// <summary>Clamped to min..max; onValueChanged fires only when the value changes.</summary>
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
-        public float normalizedValue
-        {
-            get { return m_MinValue == m_MaxValue ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Mathf.Clamp01(value); }
-        }
-
         void Set(float input)
         {
             float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers)
-                v = Mathf.Round(v);
             if (m_Value == v)
                 return;
             m_Value = v;
@@ -149,8 +137,5 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        [SerializeField] Vector2 m_CellSize = new Vector2(100f, 100f);
-
-        public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
     }
 }

@@ -14,9 +14,8 @@ namespace UnityEngine.StandIn
             public readonly string Name;
             public readonly List<GameObject> Roots = new List<GameObject>();
             public bool Live;    // objects run (messages, physics)
-            public bool Loaded;  // counts as a loaded scene
 
-            public SceneData(string name, bool live, bool loaded) { Name = name; Live = live; Loaded = loaded; }
+            public SceneData(string name, bool live) { Name = name; Live = live; }
         }
 
         internal sealed class PendingLoad
@@ -45,16 +44,20 @@ namespace UnityEngine.StandIn
 
         internal static void Reset()
         {
+            foreach (var scene in s_Loaded)
+                scene.Live = false;
+            if (s_DontDestroy != null)
+                s_DontDestroy.Live = false;
             s_SceneBuilders.Clear();
             s_Assets.Clear();
             s_Loaded.Clear();
             s_All.Clear();
             s_Colliders.Clear();
             s_PendingDestroy.Clear();
-            s_Active = new SceneData(string.Empty, true, true);
+            s_Active = new SceneData(string.Empty, true);
             s_Loaded.Add(s_Active);
-            s_DontDestroy = new SceneData("DontDestroyOnLoad", true, false);
-            s_Prefabs = new SceneData("Prefabs", false, false);
+            s_DontDestroy = new SceneData("DontDestroyOnLoad", true);
+            s_Prefabs = new SceneData("Prefabs", false);
             s_BuildTarget = null;
             s_PendingLoad = null;
             s_InStep = false;
@@ -94,8 +97,6 @@ namespace UnityEngine.StandIn
             if (scene != null)
                 AddRoot(go, scene);
         }
-
-        internal static int RootIndex(GameObject go) { return go.m_Scene == null ? 0 : go.m_Scene.Roots.IndexOf(go); }
 
         internal static SceneData SceneOf(GameObject go) { return go.m_Transform.root.m_GameObject.m_Scene; }
 
@@ -508,7 +509,7 @@ namespace UnityEngine.StandIn
             }
             foreach (var old in s_Loaded.ToArray())
                 Unload(old);
-            var scene = new SceneData(name, false, true);
+            var scene = new SceneData(name, false);
             s_Loaded.Add(scene);
             s_Active = scene;
             var previous = s_BuildTarget;
@@ -534,7 +535,6 @@ namespace UnityEngine.StandIn
                 DestroyTree(root);
             scene.Roots.Clear();
             scene.Live = false;
-            scene.Loaded = false;
         }
 
         internal static void Step()
@@ -577,7 +577,6 @@ namespace UnityEngine.StandIn
                 s_InStep = false;
             }
             Time.s_Time += Time.deltaTime;
-            Time.s_UnscaledTime += EngineHost.FrameTime;
         }
 
         static void RunStarted(Msg msg)

@@ -44,7 +44,6 @@ namespace UnityEngine.StandIn
             EventSystem.current = null;
             Random.InitState(0);
             Cursor.lockState = CursorLockMode.None;
-            Cursor.visible = true;
             Application.s_SystemLanguage = SystemLanguage.English;
         }
 
