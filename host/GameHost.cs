@@ -205,7 +205,7 @@ namespace Game.Host
                 }
                 else if (image != null && child.childCount == 0)
                 {
-                    text.AppendFormat("  ({0})", child.name).AppendLine();
+                    text.AppendFormat("  ({0}{1})", child.name, image.sprite != null ? ": " + image.sprite.name : string.Empty).AppendLine();
                 }
 
                 Describe(child, text);
