@@ -52,13 +52,7 @@ namespace Game.Gameplay.AI
             if (!base.GetIsValid())
                 return false;
 
-            if (DisabledState.GetIsDisabled(this.Owner))
-                return false;
-
-            if (this.AIEntity.Targets.HasValidTarget)
-                return false;
-
-            if (SeekingState.GetFactToInspect(this.AIEntity) != null)
+            if (SeekingState.GetIsRoutineInterrupted(this.AIEntity))
                 return false;
 
             return this.Emotes.EmotePoint != null;

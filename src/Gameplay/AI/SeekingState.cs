@@ -19,6 +19,15 @@ namespace Game.Gameplay.AI
         public SeekingState(IAIEntity entity) : base(entity) { }
 
         /// <summary>
+        /// True while a state above the routine ones is wanted (disabled, a valid target, a fact
+        /// to inspect): idle, patrol and emote give way to it.
+        /// </summary>
+        public static bool GetIsRoutineInterrupted(IAIEntity entity)
+        {
+            return DisabledState.GetIsDisabled(entity.Owner) || entity.Targets.HasValidTarget || GetFactToInspect(entity) != null;
+        }
+
+        /// <summary>
         /// The newest valid report not yet inspected, if it is a lost target or an attractive
         /// object; visual facts are for the pursuit.
         /// </summary>
