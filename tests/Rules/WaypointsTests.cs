@@ -6,8 +6,9 @@ using Xunit;
 namespace Game.Tests.Rules
 {
     /// <summary>
-    /// The level on Normal: the patrolling guard owns both patrol waypoints and walks to the
-    /// northern one, which it holds locked; the other guard owns none. No frame runs meanwhile.
+    /// PatrolWaypoint, WaypointsManager and SensorWaypoints planning. The level on Normal: the
+    /// patrolling guard owns both patrol waypoints and walks to the northern one, which it holds
+    /// locked; the other guard owns none. No frame runs meanwhile.
     /// </summary>
     public class WaypointsTests
     {
@@ -57,6 +58,36 @@ namespace Game.Tests.Rules
             m_South.Clear();
             Assert.False(m_South.IsLocked);
             Assert.Empty(Available(m_Patrol));
+        }
+
+        [Fact]
+        public void PlanningReleasesTheCurrentWaypointAndLocksAnotherThanTheLast()
+        {
+            SensorWaypoints sensor = m_Patrol.Sensors.WayPoints;
+
+            Assert.True(sensor.PlanNextWaypoint());
+            Assert.Same(m_South, sensor.CurrentWaypoint);
+            Assert.Same(m_North, sensor.LastWaypoint);
+            Assert.True(m_South.IsLockOwner(m_Patrol));
+            Assert.False(m_North.IsLocked);
+
+            Assert.True(sensor.PlanNextWaypoint());
+            Assert.Same(m_North, sensor.CurrentWaypoint);
+
+            m_Manager.LockWaypoint(m_South, m_Other);
+            Assert.True(sensor.PlanNextWaypoint());
+            Assert.Same(m_North, sensor.CurrentWaypoint);
+            Assert.True(m_North.IsLockOwner(m_Patrol));
+        }
+
+        [Fact]
+        public void AnAgentWithoutWaypointsPlansNothing()
+        {
+            SensorWaypoints sensor = m_Other.Sensors.WayPoints;
+
+            Assert.False(sensor.HasPatrolWaypoints());
+            Assert.False(sensor.PlanNextWaypoint());
+            Assert.Null(sensor.CurrentWaypoint);
         }
 
         private List<Waypoint> Available(Agent agent)
