@@ -216,7 +216,7 @@ namespace Game.Host
         /// What the camera sees: the player's position, heading, lives and wishes, and the level's
         /// objects ahead with distance and bearing (degrees, right positive).
         /// </summary>
-        public static string World()
+        private static string World()
         {
             var director = UnityEngine.Object.FindObjectOfType<GameplayDirector>();
             if (director == null || director.Player == null)
@@ -246,8 +246,7 @@ namespace Game.Host
                     {
                         continue;
                     }
-                    Vector3 offset = behaviour.Position - position;
-                    offset.y = 0.0f;
+                    Vector3 offset = (behaviour.Position - position).To2D();
                     float bearing = (Degrees(offset) - heading + 540.0f) % 360.0f - 180.0f;
                     if (Math.Abs(bearing) > 90.0f || offset.magnitude > 30.0f)
                     {

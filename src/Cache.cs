@@ -29,7 +29,7 @@ namespace Game
 				Precache(id, items);
 			}
 
-			int index = items.Count - 1;
+			int index = items.GetLastIndex();
 			if (index < 0)
 			{
 				return null;
@@ -60,12 +60,8 @@ namespace Game
 
 		private void Return(ICacheableObject item)
 		{
-			List<ICacheableObject> items = GetItems(item.ID);
 			// Returning an item twice would hand it out twice.
-			if (!items.Contains(item))
-			{
-				items.Add(item);
-			}
+			GetItems(item.ID).AddUnique(item);
 		}
 
 		private List<ICacheableObject> GetItems(string id)

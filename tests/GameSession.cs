@@ -48,8 +48,6 @@ namespace Game.Tests
 
         public string Screen { get { return GameHost.Screen(); } }
 
-        public string World { get { return GameHost.World(); } }
-
         public GameplayDirector Director { get { return UnityEngine.Object.FindObjectOfType<GameplayDirector>(); } }
 
         public Player Player { get { return Director.Player; } }

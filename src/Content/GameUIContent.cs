@@ -249,27 +249,17 @@ namespace Game.Content
             // The inventory: a disabled item template in its grid, the details of the selected
             // item in their own panels (hidden while empty) and the empty notice.
             Transform inventory = UIContent.Element<InventoryControl>("InventoryControl", view, false).transform;
-            UIContent.Label("TextInventory", inventory, 1121);
-            Transform inventoryGrid = ContentUtils.Create<GridLayoutGroup>("Grid", inventory).transform;
-            var inventoryItem = UIContent.Element<Button>("InventoryItem", inventoryGrid, false);
-            inventoryItem.gameObject.AddComponent<Image>();
-            inventoryItem.gameObject.AddComponent<InventoryItemControl>();
-            UIContent.Image("Image", inventoryItem.transform);
-            UIContent.Text("TextName", inventoryItem.transform);
+            Transform inventoryItem = ListTemplate<InventoryItemControl>(inventory, "TextInventory", 1121, "InventoryItem");
+            UIContent.Text("TextName", inventoryItem);
             UIContent.Text("TextDetailName", UIContent.Panel("DetailName", inventory));
             UIContent.Text("TextDetailDescription", UIContent.Panel("DetailDescription", inventory));
             UIContent.Label("TextEmpty", inventory, 1122);
 
             // The wish list: a disabled item template in its grid, ticked when fulfilled.
             Transform wishList = UIContent.Element<HUDWishListControl>("HUDWishListControl", view, false).transform;
-            UIContent.Label("TextWishList", wishList, 1123);
-            Transform wishGrid = ContentUtils.Create<GridLayoutGroup>("Grid", wishList).transform;
-            var wishItem = UIContent.Element<Button>("WishListItem", wishGrid, false);
-            wishItem.gameObject.AddComponent<Image>();
-            wishItem.gameObject.AddComponent<WishListItemControl>();
-            UIContent.Image("Image", wishItem.transform);
-            UIContent.Image("ImageCheckBox", wishItem.transform, false);
-            Toggle("Fulfilled", wishItem.transform);
+            Transform wishItem = ListTemplate<WishListItemControl>(wishList, "TextWishList", 1123, "WishListItem");
+            UIContent.Image("ImageCheckBox", wishItem, false);
+            Toggle("Fulfilled", wishItem);
 
             UIContent.Button("ButtonBack", view, 1015);
         }
@@ -293,6 +283,21 @@ namespace Game.Content
         }
 
         #endregion
+
+        /// <summary>
+        /// A list's label and its grid with a disabled item template: a Button with its Image, the
+        /// item control T and the child image "Image".
+        /// </summary>
+        private static Transform ListTemplate<T>(Transform list, string labelName, int labelID, string itemName) where T : Component
+        {
+            UIContent.Label(labelName, list, labelID);
+            Transform grid = ContentUtils.Create<GridLayoutGroup>("Grid", list).transform;
+            var item = UIContent.Element<Button>(itemName, grid, false);
+            item.gameObject.AddComponent<Image>();
+            item.gameObject.AddComponent<T>();
+            UIContent.Image("Image", item.transform);
+            return item.transform;
+        }
 
         /// <summary>
         /// A SimpleToggleItem with its on and off images.

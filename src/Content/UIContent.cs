@@ -13,11 +13,9 @@ namespace Game.Content
         /// <summary>
         /// An empty GUI object with a RectTransform, for the containers the scripts look up by name.
         /// </summary>
-        public static RectTransform Panel(string name, Transform parent, bool active = true)
+        public static RectTransform Panel(string name, Transform parent)
         {
-            var panel = ContentUtils.Create<RectTransform>(name, parent);
-            panel.gameObject.SetActive(active);
-            return panel;
+            return ContentUtils.Create<RectTransform>(name, parent);
         }
 
         /// <summary>
@@ -78,12 +76,10 @@ namespace Game.Content
         /// <summary>
         /// A button: a Button with an Image and a child label.
         /// </summary>
-        public static Button Button(string name, Transform parent, int labelID, bool active = true)
+        public static Button Button(string name, Transform parent, int labelID)
         {
-            var button = ContentUtils.Create<Button>(name, parent);
-            button.gameObject.AddComponent<Image>();
+            var button = Button(name, parent);
             Label("Label", button.transform, labelID);
-            button.gameObject.SetActive(active);
             return button;
         }
 

@@ -68,7 +68,7 @@ namespace Game.GUI
 
         void SetAlpha(float alpha)
         {
-            m_Alpha = Mathf.Clamp(alpha, 0, 1);
+            m_Alpha = Mathf.Clamp01(alpha);
 
             if (m_CanvasGroup != null)
                 m_CanvasGroup.alpha = m_Alpha;

@@ -62,7 +62,6 @@ namespace Game.Gameplay
 
         public void Despawn()
         {
-            IsActive = false;
             Despawned.SafeInvoke(this);
 
             ReturnToCache();

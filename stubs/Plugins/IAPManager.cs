@@ -50,14 +50,11 @@ public class IAPManager
     }
 
     /// <summary>
-    /// For tests only: marks a product owned (or not), so that a restore answers it.
+    /// For tests only: marks a product owned, so that a restore answers it.
     /// </summary>
-    public void SetOwnedForTest(ShopProductNames product, bool owned = true)
+    public void SetOwnedForTest(ShopProductNames product)
     {
-        if (owned)
-            m_Owned.Add(product);
-        else
-            m_Owned.Remove(product);
+        m_Owned.Add(product);
     }
 
     private static StoreProduct CreateProduct(ShopProductNames product, bool active)

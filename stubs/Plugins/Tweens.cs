@@ -98,12 +98,11 @@ public class TweenAlpha : Tweener
 }
 
 /// <summary>
-/// Tweens its transform's local scale (or local position) from `from` to `to`; when it loops it
-/// runs back and forth until stopped.
+/// Tweens its transform's local scale from `from` to `to`; when it loops it runs back and forth
+/// until stopped.
 /// </summary>
 public class TweenTransforms : Tweener
 {
-    public bool position;
     public bool loop = true;
     public Vector3 from = new Vector3(1, 1, 1);
     public Vector3 to = new Vector3(1.2f, 1.2f, 1.2f);
@@ -115,12 +114,7 @@ public class TweenTransforms : Tweener
 
     protected override void Apply(float t)
     {
-        Vector3 value = from + (to - from) * t;
-
-        if (position)
-            transform.localPosition = value;
-        else
-            transform.localScale = value;
+        transform.localScale = from + (to - from) * t;
     }
 }
 

@@ -62,14 +62,8 @@ namespace UnityEngine.AI
         public bool isStopped { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
-        public Vector3 velocity { get; private set; }
         public bool isOnOffMeshLink { get { return false; } }
         public OffMeshLinkData currentOffMeshLinkData { get { return default(OffMeshLinkData); } }
-
-        public float remainingDistance
-        {
-            get { return m_HasPath ? Flat(m_Destination - transform.position).magnitude : 0f; }
-        }
 
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0f, v.z); }
 
@@ -90,12 +84,10 @@ namespace UnityEngine.AI
         internal override void EngineDisable()
         {
             m_HasPath = false;
-            velocity = Vector3.zero;
         }
 
         internal override void EngineTick()
         {
-            velocity = Vector3.zero;
             if (!m_HasPath || isStopped)
                 return;
             var t = transform;
@@ -112,7 +104,6 @@ namespace UnityEngine.AI
             var step = offset * (Math.Min(m_Speed * dt, distance) / distance);
             if (updatePosition)
                 t.position += step;
-            velocity = step / dt;
             if (updateRotation)
                 t.rotation = Quaternion.LookRotation(offset);
         }

@@ -31,18 +31,13 @@ namespace UnityEngine
         }
 
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Get<bool>(id); }
         public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Get<float>(id); }
         public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Get<int>(id); }
         public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
         public void SetBool(int id, bool value) { m_Parameters[id] = value; }
         public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Parameters[id] = value; }
         public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-        public void SetTrigger(string name) { m_Parameters[StringToHash(name)] = true; }
         public void SetTrigger(int id) { m_Parameters[id] = true; }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }

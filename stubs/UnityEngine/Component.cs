@@ -15,12 +15,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.m_Transform; } }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         internal override string GetName() { return m_GameObject.m_Name; }
         internal override void SetName(string value) { m_GameObject.m_Name = value ?? string.Empty; }
 

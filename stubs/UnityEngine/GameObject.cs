@@ -51,8 +51,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value)
@@ -68,9 +66,8 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null)
-                        AddComponent(t);
+                if (!req.m_Type.IsAbstract && GetComponent(req.m_Type) == null)
+                    AddComponent(req.m_Type);
             if (componentType == typeof(RectTransform) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(componentType))
                 EnsureRectTransform();
             if (componentType == typeof(RectTransform))
@@ -133,16 +130,12 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             CollectInChildren(list, includeInactive, true);
             return list.Count > 0 ? list[0] : default(T);
         }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {

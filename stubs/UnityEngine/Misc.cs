@@ -18,7 +18,6 @@ namespace UnityEngine
         public static void Log(object message, Object context) { Write(string.Empty, message); }
         public static void LogFormat(string format, params object[] args) { Write(string.Empty, string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
@@ -36,10 +35,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
-
         public static string identifier { get { return "com.game.stealth"; } }
-        public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static void OpenURL(string url) { Debug.Write(string.Empty, "OpenURL: " + url); }
     }
 
@@ -58,7 +55,6 @@ namespace UnityEngine
 
         public static float deltaTime { get { return EngineHost.FrameTime * s_TimeScale; } }
         public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
-        public static float time { get { return (float)s_Time; } }
         public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 
         public static float timeScale
@@ -197,17 +193,10 @@ namespace UnityEngine
         public void Stop() { }
     }
 
-    /// <summary>A blank texture: only its size is kept.</summary>
+    /// <summary>A blank texture, only handed to Sprite.Create.</summary>
     public class Texture2D : Object
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; private set; }
-        public int height { get; private set; }
+        public Texture2D(int width, int height) { }
     }
 
     /// <summary>An opaque image asset.</summary>
@@ -216,22 +205,5 @@ namespace UnityEngine
         Sprite() { }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
-    }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-}
-
-namespace UnityEngine.Assertions
-{
-    public static class Assert
-    {
-        public static void IsTrue(bool condition)
-        {
-            if (!condition)
-                Debug.LogError("Assertion failed");
-        }
     }
 }

@@ -56,8 +56,6 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original, parent, true, worldPositionStays);
         }
 
-        public static void Destroy(Object obj) { Engine.Destroy(obj); }
-
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -44,7 +44,7 @@ namespace UnityEngine
             set { m_LocalRotation = (m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value).Normalized(); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 lossyScale
         {
@@ -56,8 +56,6 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
             set { rotation = Quaternion.LookRotation(value); }
         }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform parent
         {

@@ -73,8 +73,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] bool m_Interactable = true;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-
         public virtual bool IsInteractable() { return m_Interactable; }
 
         /// <summary>Makes this the EventSystem's selected object.</summary>

@@ -46,9 +46,7 @@ namespace Game.Tests.Jobs
         /// </summary>
         public static float Flat(Vector3 a, Vector3 b)
         {
-            a.y = 0.0f;
-            b.y = 0.0f;
-            return Vector3.Distance(a, b);
+            return Vector3.Distance(a.To2D(), b.To2D());
         }
     }
 }

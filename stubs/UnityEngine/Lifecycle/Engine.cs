@@ -35,10 +35,8 @@ namespace UnityEngine.StandIn
         internal static readonly List<SceneData> s_Loaded = new List<SceneData>();
         internal static readonly List<Component> s_All = new List<Component>();
         internal static readonly List<Collider> s_Colliders = new List<Collider>();
-        static readonly List<Object> s_PendingDestroy = new List<Object>();
         internal static SceneData s_Active, s_DontDestroy, s_Prefabs, s_BuildTarget;
         internal static PendingLoad s_PendingLoad;
-        static bool s_InStep;
 
         static Engine() { Reset(); }
 
@@ -53,14 +51,12 @@ namespace UnityEngine.StandIn
             s_Loaded.Clear();
             s_All.Clear();
             s_Colliders.Clear();
-            s_PendingDestroy.Clear();
             s_Active = new SceneData(string.Empty, true);
             s_Loaded.Add(s_Active);
             s_DontDestroy = new SceneData("DontDestroyOnLoad", true);
             s_Prefabs = new SceneData("Prefabs", false);
             s_BuildTarget = null;
             s_PendingLoad = null;
-            s_InStep = false;
             Coroutine.s_Active.Clear();
             Physics.ResetState();
         }
@@ -224,47 +220,6 @@ namespace UnityEngine.StandIn
             c.m_EnabledState = false;
             Send(c, Msg.OnDisable);
             c.EngineDisable();
-        }
-
-        internal static void Destroy(Object obj)
-        {
-            if (obj == null)
-                return;
-            if (s_InStep)
-                s_PendingDestroy.Add(obj);
-            else
-                DestroyNow(obj);
-        }
-
-        static void DestroyNow(Object obj)
-        {
-            if (obj.m_Destroyed)
-                return;
-            var go = obj as GameObject;
-            var c = obj as Component;
-            if (c is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
-            if (go != null)
-            {
-                var t = go.m_Transform;
-                if (t.m_Parent != null)
-                    t.m_Parent.m_Children.Remove(t);
-                else
-                    RemoveRoot(go);
-                DestroyTree(go);
-            }
-            else if (c != null)
-            {
-                DestroyComponent(c);
-                c.m_GameObject.m_Components.Remove(c);
-            }
-            else
-            {
-                obj.m_Destroyed = true;
-            }
         }
 
         static void DestroyTree(GameObject go)
@@ -539,43 +494,27 @@ namespace UnityEngine.StandIn
 
         internal static void Step()
         {
-            s_InStep = true;
-            try
+            Time.s_FrameCount++;
+            Input.BeginFrame();
+            s_All.RemoveAll(c => c.m_Destroyed);
+            s_Colliders.RemoveAll(c => c.m_Destroyed);
+            ProcessPendingLoad();
+
+            foreach (var c in s_All.ToArray())
             {
-                Time.s_FrameCount++;
-                Input.BeginFrame();
-                s_All.RemoveAll(c => c.m_Destroyed);
-                s_Colliders.RemoveAll(c => c.m_Destroyed);
-                ProcessPendingLoad();
-
-                foreach (var c in s_All.ToArray())
+                if (c.m_EnabledState && !c.m_Started && !c.m_Destroyed && c is MonoBehaviour)
                 {
-                    if (c.m_EnabledState && !c.m_Started && !c.m_Destroyed && c is MonoBehaviour)
-                    {
-                        c.m_Started = true;
-                        Send(c, Msg.Start);
-                    }
-                }
-                Physics.UpdateTriggers();
-                RunStarted(Msg.Update);
-                Coroutine.ResumeAll();
-                foreach (var c in s_All.ToArray())
-                    if (c.m_EnabledState && !c.m_Destroyed)
-                        c.EngineTick();
-                RunStarted(Msg.LateUpdate);
-
-                while (s_PendingDestroy.Count > 0)
-                {
-                    var list = s_PendingDestroy.ToArray();
-                    s_PendingDestroy.Clear();
-                    foreach (var obj in list)
-                        DestroyNow(obj);
+                    c.m_Started = true;
+                    Send(c, Msg.Start);
                 }
             }
-            finally
-            {
-                s_InStep = false;
-            }
+            Physics.UpdateTriggers();
+            RunStarted(Msg.Update);
+            Coroutine.ResumeAll();
+            foreach (var c in s_All.ToArray())
+                if (c.m_EnabledState && !c.m_Destroyed)
+                    c.EngineTick();
+            RunStarted(Msg.LateUpdate);
             Time.s_Time += Time.deltaTime;
         }
 

@@ -32,9 +32,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion Inverse(Quaternion q)
@@ -190,21 +187,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Only handed to Gizmos.matrix, which draws nothing: no values are kept.</summary>
     [Serializable]
     public struct Matrix4x4
     {
-        public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
-
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
-        {
-            Vector3 r = q * new Vector3(s.x, 0f, 0f), u = q * new Vector3(0f, s.y, 0f), f = q * new Vector3(0f, 0f, s.z);
-            return new Matrix4x4
-            {
-                m00 = r.x, m10 = r.y, m20 = r.z,
-                m01 = u.x, m11 = u.y, m21 = u.z,
-                m02 = f.x, m12 = f.y, m22 = f.z,
-                m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f
-            };
-        }
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4(); }
     }
 }

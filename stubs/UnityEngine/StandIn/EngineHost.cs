@@ -10,13 +10,6 @@ namespace UnityEngine.StandIn
     {
         public const float FrameTime = 1f / 30f;
 
-        /// <summary>Application.systemLanguage (English unless set).</summary>
-        public static SystemLanguage SystemLanguage
-        {
-            get { return Application.s_SystemLanguage; }
-            set { Application.s_SystemLanguage = value; }
-        }
-
         public static void RegisterScene(string name, Action build) { Engine.s_SceneBuilders[name] = build; }
 
         public static void RegisterAsset(string path, Object asset) { Engine.s_Assets[path] = asset; }
@@ -44,7 +37,6 @@ namespace UnityEngine.StandIn
             EventSystem.current = null;
             Random.InitState(0);
             Cursor.lockState = CursorLockMode.None;
-            Application.s_SystemLanguage = SystemLanguage.English;
         }
 
         public static void Step() { Engine.Step(); }
