@@ -124,7 +124,8 @@ namespace Game.Gameplay
             if (m_DisabledTime > 0.0f)
             {
                 m_DisabledTime -= deltaTime;
-                IsActive = m_DisabledTime <= 0.0f;
+                if (m_DisabledTime <= 0.0f)
+                    IsActive = true;
                 return;
             }
 
