@@ -44,6 +44,7 @@ namespace Game.Gameplay
         private Coroutine m_LookAtCoroutine;
 
         private bool m_IsCrouching;
+        private bool m_IsCrouchedByZone;
 
         public List<InventoryItemSettings> Inventory { get { return m_Inventory; }}
         public List<Wish> RemainingWishes { get { return m_WishList; }}
@@ -80,6 +81,7 @@ namespace Game.Gameplay
         public void Crouch()
         {
             m_IsCrouching = !m_IsCrouching;
+            m_IsCrouchedByZone = false;
 
             CharacterController.height *= m_IsCrouching ? 0.5f : 2f;
 
@@ -423,10 +425,11 @@ namespace Game.Gameplay
                 }
 
                 Crouch();
+                m_IsCrouchedByZone = true;
             }
             else
             {
-                if (!IsCrouching)
+                if (!IsCrouching || !m_IsCrouchedByZone)
                 {
                     return;
                 }

@@ -52,7 +52,11 @@ namespace Game.Tests.Jobs
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Player player = session.Player;
 
-            session.Do("move 0 1 1");
+            session.Do("button Crouch", "move 0 1 1");
+            Assert.True(player.IsCrouching);
+            Assert.Equal(1.0f, player.Position.z, 1);
+            session.Do("button Crouch", "move 0 1 0.5");
+            Assert.False(player.IsCrouching);
             Assert.Equal(2.0f, player.Position.z, 1);
 
             session.Do("move 0 -1 3.5", "move 1 0 2");
