@@ -1,26 +1,26 @@
-using UnityEngine.UI;
-
 namespace Game.GUI
 {
-    /// <summary>
-    /// Shows its child image "ImageAlert" while a guard pursues the player.
-    /// </summary>
-    public class HUDAlertControl : HUDControl
-    {
-        private Image m_ImageAlert;
+	using UnityEngine.UI;
 
-        protected override void OnInitialize()
-        {
-            base.OnInitialize();
+	/// <summary>
+	/// Shows its child image "ImageAlert" while a guard pursues the player.
+	/// </summary>
+	public class HUDAlertControl : HUDControl
+	{
+		private Image m_ImageAlert;
 
-            m_ImageAlert = this.GetComponentInChildren<Image>("ImageAlert", true);
-        }
+		protected override void OnInitialize()
+		{
+			base.OnInitialize();
 
-        protected override void OnUpdate()
-        {
-            base.OnUpdate();
+			m_ImageAlert = this.GetComponentInChildren<Image>("ImageAlert", true);
+		}
 
-            m_ImageAlert.gameObject.SetActive(Frontend.GameplayDirector.IsPursuit);
-        }
-    }
+		protected override void OnUpdate()
+		{
+			base.OnUpdate();
+
+			m_ImageAlert.gameObject.SetActive(Frontend.GameplayDirector.IsPursuit);
+		}
+	}
 }

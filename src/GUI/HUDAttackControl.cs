@@ -1,9 +1,9 @@
 namespace Game.GUI
 {
-    /// <summary>
-    /// Attack button; InGameScreen only looks it up.
-    /// </summary>
-    public class HUDAttackControl : HUDButtonControl
-    {
-    }
+	/// <summary>
+	/// Attack button; InGameScreen only looks it up.
+	/// </summary>
+	public class HUDAttackControl : HUDButtonControl
+	{
+	}
 }

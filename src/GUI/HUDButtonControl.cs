@@ -1,32 +1,32 @@
-using UnityEngine.UI;
-
 namespace Game.GUI
 {
-    /// <summary>
-    /// HUD control with a Button on its object or a child; a click calls OnButtonClicked.
-    /// </summary>
-    public abstract class HUDButtonControl : HUDControl
-    {
-        protected Button m_Button;
+	using UnityEngine.UI;
 
-        protected virtual void OnButtonClicked()
-        {
-        }
+	/// <summary>
+	/// HUD control with a Button on its object or a child; a click calls OnButtonClicked.
+	/// </summary>
+	public abstract class HUDButtonControl : HUDControl
+	{
+		protected Button m_Button;
 
-        protected override void OnInitialize()
-        {
-            base.OnInitialize();
+		protected virtual void OnButtonClicked()
+		{
+		}
 
-            m_Button = GetComponentInChildren<Button>(true);
-            m_Button.onClick.AddListener(OnButtonClicked);
-        }
+		protected override void OnInitialize()
+		{
+			base.OnInitialize();
 
-        protected override void OnDeinitialize()
-        {
-            base.OnDeinitialize();
+			m_Button = GetComponentInChildren<Button>(true);
+			m_Button.onClick.AddListener(OnButtonClicked);
+		}
 
-            if (m_Button != null)
-                m_Button.onClick.RemoveAllListeners();
-        }
-    }
+		protected override void OnDeinitialize()
+		{
+			base.OnDeinitialize();
+
+			if (m_Button != null)
+				m_Button.onClick.RemoveAllListeners();
+		}
+	}
 }

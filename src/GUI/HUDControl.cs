@@ -1,9 +1,9 @@
 namespace Game.GUI
 {
-    /// <summary>
-    /// Base of the HUD controls that InGameScreen shows and hides.
-    /// </summary>
-    public abstract class HUDControl : GUIBehaviour
-    {
-    }
+	/// <summary>
+	/// Base of the HUD controls that InGameScreen shows and hides.
+	/// </summary>
+	public abstract class HUDControl : GUIBehaviour
+	{
+	}
 }

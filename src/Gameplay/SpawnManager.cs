@@ -163,10 +163,14 @@ namespace Game.Gameplay
 			m_SpawnedNPCs.Add(npc);
 		}
 
+		/// <summary>
+		/// Spawns all registered NPCs
+		/// </summary>
 		public void SpawnNPCs()
 		{
-			foreach (AgentSpawnPoint spawnPoint in m_NPCSpawnPoints)
+			for (int i = 0, length = m_NPCSpawnPoints.Count; i < length; i++)
 			{
+				AgentSpawnPoint spawnPoint = m_NPCSpawnPoints[i];
 				SpawnNPC(spawnPoint as NPCSpawnPoint);
 			}
 		}
