@@ -75,6 +75,9 @@ namespace Game.Host
                 case "release":
                     Pointer(argument, EngineHost.PointerUp);
                     break;
+                case "slide":
+                    Slide(words);
+                    break;
                 case "key":
                     KeyCode key;
                     if (argument == null || !Enum.TryParse(argument, true, out key))
@@ -108,7 +111,7 @@ namespace Game.Host
                 case "quit":
                     return false;
                 default:
-                    m_Out.WriteLine("unknown command: {0} (tap, press, release, key, button, move, look, wait, screen, world, quit)", words[0]);
+                    m_Out.WriteLine("unknown command: {0} (tap, press, release, slide, key, button, move, look, wait, screen, world, quit)", words[0]);
                     break;
             }
             return true;
@@ -119,6 +122,24 @@ namespace Game.Host
             if (name == null || !send(name))
             {
                 m_Out.WriteLine("nothing to touch named {0}", name);
+            }
+            EngineHost.Step();
+        }
+
+        /// <summary>
+        /// slide NAME VALUE: the active slider named NAME is dragged to VALUE.
+        /// </summary>
+        private void Slide(string[] words)
+        {
+            GameObject target = words.Length > 1 ? EngineHost.FindActive(words[1]) : null;
+            Slider slider = target != null ? target.GetComponent<Slider>() : null;
+            if (slider == null)
+            {
+                m_Out.WriteLine("nothing to touch named {0}", words.Length > 1 ? words[1] : null);
+            }
+            else
+            {
+                slider.value = Number(words, 2, slider.value);
             }
             EngineHost.Step();
         }

@@ -2,7 +2,6 @@ using System.Linq;
 using Game.Gameplay;
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Jobs
@@ -21,10 +20,10 @@ namespace Game.Tests.Jobs
             Assert.Contains("SliderSensitivity: 90 (10..180)", session.Screen);
             Assert.Equal(0.0f, Time.timeScale);
 
-            Slider("SliderMusicVolume").value = 0.2f;
+            session.Do("slide SliderMusicVolume 0.2");
             Assert.Equal(0.2f, session.Director.AudioManager.Music.volume);
             Assert.Equal(0.2f, UserSettings.GetMusiVolume());
-            Slider("SliderSensitivity").value = 45.0f;
+            session.Do("slide SliderSensitivity 45");
             Assert.Equal(90.0f, UserSettings.GetLookSensitivity(EControlType.Touch));
             session.Do("tap ButtonBack");
             Assert.Equal(45.0f, UserSettings.GetLookSensitivity(EControlType.Touch));
@@ -97,11 +96,6 @@ namespace Game.Tests.Jobs
             Assert.Contains("TeleportZone is playing TeleportHum", said);
             Assert.DoesNotContain("Footsteps", said);
             Assert.EndsWith("---------------------------", said.TrimEnd());
-        }
-
-        private static Slider Slider(string name)
-        {
-            return EngineHost.FindActive(name).GetComponent<Slider>();
         }
 
         private static GameplayEffect[] Effects(string name)
