@@ -28,15 +28,14 @@ namespace Game.Host
         }
 
         /// <summary>
-        /// Registers the content, seeds Random when asked and opens the start scene.
+        /// Registers the content, reads back the saved prefs, seeds Random (from the clock unless a
+        /// seed is given) and opens the start scene.
         /// </summary>
         public void Start(int? seed = null)
         {
             EngineHost.Reset();
-            if (seed.HasValue)
-            {
-                UnityEngine.Random.InitState(seed.Value);
-            }
+            EngineHost.LoadPrefs();
+            UnityEngine.Random.InitState(seed ?? Environment.TickCount);
 
             EngineHost.BuildPrefabs(() =>
             {

@@ -33,6 +33,9 @@ namespace Game.Host
                     break;
                 }
             }
+
+            // As Unity does when the application quits.
+            UnityEngine.PlayerPrefs.Save();
         }
     }
 }

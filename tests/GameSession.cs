@@ -27,6 +27,8 @@ namespace Game.Tests
             SetStatic(typeof(IAPManager), "s_Instance", null);
             SetStatic(typeof(Messages), "m_Instance", null);
             RateUsManager.CheckRateUsState = false;
+            // Prefs stay in memory: each session starts from none and never touches a player's file.
+            EngineHost.PrefsFile = null;
 
             Console.SetOut(Log);
             m_Host = new GameHost(Log);

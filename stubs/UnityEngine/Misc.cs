@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): plain .NET replacement so the game's scripts run without Unity.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine.StandIn;
 
@@ -64,10 +65,29 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in memory only.</summary>
+    /// <summary>Kept in memory; Save writes them to the file they were loaded from (EngineHost.LoadPrefs), one key a line.</summary>
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+        static string s_File;
+
+        internal static void Load(string file)
+        {
+            s_Values.Clear();
+            s_File = file;
+            if (file == null || !File.Exists(file))
+                return;
+            foreach (var line in File.ReadAllLines(file))
+            {
+                var parts = line.Split('\t');
+                if (parts.Length != 3)
+                    continue;
+                if (parts[1] == "int")
+                    s_Values[parts[0]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                else
+                    s_Values[parts[0]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
+            }
+        }
 
         static T Get<T>(string key, T defaultValue)
         {
@@ -79,8 +99,17 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
-        public static void DeleteAll() { s_Values.Clear(); }
-        public static void Save() { }
+
+        public static void Save()
+        {
+            if (s_File == null)
+                return;
+            var lines = new List<string>();
+            foreach (var pair in s_Values)
+                lines.Add(pair.Key + (pair.Value is int ? "\tint\t" : "\tfloat\t") + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(s_File)));
+            File.WriteAllLines(s_File, lines);
+        }
     }
 
     public class TextAsset : Object

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the host API that does Unity's part (content, frames, input, pointer).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.StandIn
@@ -28,12 +29,19 @@ namespace UnityEngine.StandIn
             }
         }
 
+        /// <summary>Where PlayerPrefs.Save writes and LoadPrefs reads back, per user; null keeps them in memory only.</summary>
+        public static string PrefsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify),
+            Application.identifier, "PlayerPrefs.txt");
+
+        /// <summary>The prefs saved in PrefsFile last; from now on PlayerPrefs.Save writes there.</summary>
+        public static void LoadPrefs() { PlayerPrefs.Load(PrefsFile); }
+
         public static void Reset()
         {
             Engine.Reset();
             Time.Reset();
             Input.Reset();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Load(null);
             EventSystem.current = null;
             Random.InitState(0);
             Cursor.lockState = CursorLockMode.None;
