@@ -58,7 +58,7 @@ namespace UnityEngine.AI
         bool m_HasPath;
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public int areaMask { get { return m_AreaMask; } set { m_AreaMask = value; } }
+        public int areaMask { get { return m_AreaMask; } }
         public bool isStopped { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public enum AnimatorControllerParameterType { Float = 1, Bool = 4, Trigger = 9 }
 
     /// <summary>Keeps its parameters by StringToHash id (name- and hash-based calls meet); there are no states to play.</summary>
     public class Animator : Behaviour

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
-    }
+    /// <summary>The keys the game reads, with Unity's values.</summary>
+    public enum KeyCode { Tab = 9, Return = 13, Space = 32, A = 97, H = 104, I = 105, O = 111, LeftShift = 304, LeftControl = 306 }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {

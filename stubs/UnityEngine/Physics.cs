@@ -5,19 +5,16 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore }
 
     [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
     public struct RaycastHit
     {
         internal Collider m_Collider;
 
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
     }
 
@@ -44,14 +41,6 @@ namespace UnityEngine
             }
             float s = Mathf.Clamp(Vector3.Dot(p - Center, Axis), -HalfSegment, HalfSegment);
             return (p - (Center + Axis * s)).magnitude - Radius;
-        }
-
-        public Vector3 Normal(Vector3 p)
-        {
-            const float h = 1E-03f;
-            return new Vector3(Sdf(p + new Vector3(h, 0, 0)) - Sdf(p - new Vector3(h, 0, 0)),
-                Sdf(p + new Vector3(0, h, 0)) - Sdf(p - new Vector3(0, h, 0)),
-                Sdf(p + new Vector3(0, 0, h)) - Sdf(p - new Vector3(0, 0, h))).normalized;
         }
 
         public float MinY
@@ -178,8 +167,8 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
+        public Vector3 center { get { return m_Center; } }
+        public float radius { get { return m_Radius; } }
 
         internal override Shape GetShape()
         {
@@ -333,7 +322,7 @@ namespace UnityEngine
             return Fill(Cast(origin, 0f, direction, maxDistance, layerMask, queryTriggerInteraction, false), results);
         }
 
-        /// <summary>Colliders the sphere overlaps at the start are hits at distance 0 (point zero), as in Unity.</summary>
+        /// <summary>Colliders the sphere overlaps at the start are hits at distance 0, as in Unity.</summary>
         public static int SphereCastNonAlloc(Vector3 origin, float radius, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -391,7 +380,7 @@ namespace UnityEngine
                 if (shape.Sdf(origin) - radius <= 0f)
                 {
                     if (initialOverlapHits)
-                        hits.Add(new RaycastHit { m_Collider = c, point = Vector3.zero, normal = -dir, distance = 0f });
+                        hits.Add(new RaycastHit { m_Collider = c, distance = 0f });
                     continue;
                 }
                 float t = 0f, end = Math.Min(maxDistance, along + shape.Bound + radius);
@@ -401,8 +390,7 @@ namespace UnityEngine
                     float d = shape.Sdf(p) - radius;
                     if (d < 1E-04f)
                     {
-                        var n = shape.Normal(p);
-                        hits.Add(new RaycastHit { m_Collider = c, point = p - n * radius, normal = n, distance = t });
+                        hits.Add(new RaycastHit { m_Collider = c, distance = t });
                         break;
                     }
                     t += d;

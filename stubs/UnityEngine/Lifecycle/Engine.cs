@@ -24,7 +24,7 @@ namespace UnityEngine.StandIn
             public AsyncOperation Operation;
         }
 
-        internal enum Msg { Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnTriggerEnter, OnTriggerStay, OnTriggerExit }
+        internal enum Msg { Awake, Start, Update, LateUpdate, OnDisable, OnDestroy, OnTriggerEnter, OnTriggerStay, OnTriggerExit }
 
         static readonly int s_MsgCount = Enum.GetValues(typeof(Msg)).Length;
         static readonly Dictionary<Type, MethodInfo[]> s_Messages = new Dictionary<Type, MethodInfo[]>();
@@ -172,7 +172,7 @@ namespace UnityEngine.StandIn
             }
         }
 
-        /// <summary>Brings every component of the hierarchy in line with its active state (Awake, OnEnable, OnDisable).</summary>
+        /// <summary>Brings every component of the hierarchy in line with its active state (Awake, enable, OnDisable).</summary>
         internal static void SyncTree(GameObject go)
         {
             if (go.m_Destroyed)
@@ -207,7 +207,6 @@ namespace UnityEngine.StandIn
             {
                 c.m_EnabledState = true;
                 c.EngineEnable();
-                Send(c, Msg.OnEnable);
             }
             else if (!wanted && c.m_EnabledState)
             {
