@@ -26,13 +26,8 @@ namespace UnityEngine
         public static void Break() { }
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    /// <summary>The language the game names, with Unity's value.</summary>
+    public enum SystemLanguage { English = 10 }
 
     public static class Application
     {
@@ -119,7 +114,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Text = text ?? string.Empty; }
 
         public string text { get { return m_Text; } }
-        public override string ToString() { return m_Text; }
     }
 
     public static class Resources
