@@ -45,10 +45,17 @@ namespace Game.Tests.Jobs
             Assert.Contains("GameSuccessView\n  TextTitle: Well done! The wishes came true.", view);
             Assert.Contains("Trophy1: on\n  Trophy2: on\n  Trophy3: on", view);
             Assert.Contains("SecretRoomFound: off", view);
-            Assert.Contains("TextPlayTime: 0 mins " + (int)session.Director.PlayTime + " sec", view);
+            // The round ran 5.9 s: the last 0.5 s of the start's wait, the commands' 5.4 s and two frames.
+            Assert.Contains("TextPlayTime: 0 mins 5 sec", view);
 
             session.Do("tap Button", "wait 0.5");
             Assert.Contains("StartView", session.Screen);
+
+            // Finished on the second attempt, after a catch: one trophy fewer.
+            session.StartLevel(EDifficulty.Practice).Do("move 0.1 1 5.5");
+            Assert.True(session.Until(() => session.Director.IsGameRunning && session.Director.Attempt == 2, 20.0f));
+            session.Do("move 0 1 2", "wait 0.2", "tap ButtonTake", "move -1 0 4", "wait 0.2", "tap ButtonUse");
+            Assert.Contains("Trophy2: on\n  Trophy3: off", session.Lines());
         }
 
         [Fact]

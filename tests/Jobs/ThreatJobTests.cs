@@ -27,6 +27,16 @@ namespace Game.Tests.Jobs
             session.Do("move 0.1 1 5.5");
             Assert.True(session.Until(() => State(patrol) == "PursuitState", 3.0f));
             Assert.Contains("TextAlert: You have been spotted!", session.Screen);
+
+            // Lost in the cardboard box: sought at the last seen spot, and not caught there.
+            session.Do("move -0.3 -0.95 8.4", "key H");
+            Assert.True(session.Player.IsHidden);
+            Assert.True(session.Until(() => session.Director.Enemies.All(e => State(e) == "SeekingState"), 1.0f));
+            Vector3 spot = session.Player.Position;
+            Assert.True(session.Until(() => session.Director.Enemies.All(e => Play.Flat(e.Position, spot) < 1.5f), 8.0f));
+            Assert.False(session.Player.IsParalyzed);
+
+            session.Do("key H");
             Assert.True(session.Until(() => session.Player.IsParalyzed, 10.0f));
             Assert.Contains(session.Director.Enemies, e => State(e) == "AttackState");
             Assert.True(session.Until(session.Shows("TextTitle: Busted!"), 1.0f));
@@ -37,10 +47,12 @@ namespace Game.Tests.Jobs
         {
             var session = new GameSession(1).StartLevel();
             GameplayDirector director = session.Director;
+            var alarm = Object.FindObjectOfType<AttractiveZone>();
             int attempts = UserSettings.GetAttempts();
 
-            session.Do("move 0.1 1 5.5");
-            Assert.True(session.Until(session.Shows("TextTitle: Busted!"), 10.0f));
+            session.Do("move 0 -1 1.5", "move -1 0 6", "move 0 -1 1");
+            Assert.True(session.Until(session.Shows("TextTitle: Busted!"), 25.0f));
+            Assert.True(alarm.Audio.isPlaying);
             Assert.Equal(3, director.Lives);
             Assert.True(session.Until(session.Shows("TextTitle: Try again..."), 4.0f));
             Assert.Equal(2, director.Lives);
@@ -48,6 +60,7 @@ namespace Game.Tests.Jobs
             Assert.True(session.Until(() => director.IsGameRunning, 3.0f));
             Assert.Equal(new Vector3(0.0f, 1.0f, -2.0f), session.Player.Position);
             Assert.All(director.Enemies, e => Assert.InRange(Play.Flat(e.Position, e.SpawnPoint.Position), 0.0f, 0.5f));
+            Assert.False(alarm.Audio.isPlaying);
             Assert.Equal(2, session.Screen.Split('\n').Count(line => line.Contains("(ImageFilled)")));
 
             for (int life = 2; life > 0; life--)
