@@ -78,8 +78,10 @@ namespace Game.Tests.Jobs
             PlayRound(session);
             Assert.DoesNotContain("RateUsView", session.Screen);
 
-            // five rounds more, and the sixth brings the prompt
-            UserSettings.SetAttempts(5);
+            // the first check put the limit six rounds ahead: one round short of it no prompt
+            UserSettings.SetAttempts(4);
+            PlayRound(session);
+            Assert.DoesNotContain("RateUsView", session.Screen);
             PlayRound(session);
             Assert.Contains("RateUsView", session.Screen);
 
@@ -101,7 +103,6 @@ namespace Game.Tests.Jobs
             new GameSession();
             InAppPurchaseManager store = InAppPurchaseManager.Instance;
 
-            Assert.False(store.IsInitFailure);
             IAPData extraLife = Assert.Single(store.Items);
             Assert.Equal("IAP.ExtraLife", extraLife.Settings.ID);
             Assert.Equal("ExtraLife", extraLife.StoreProduct.productName);

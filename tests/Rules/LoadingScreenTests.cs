@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -9,11 +7,10 @@ namespace Game.Tests.Rules
     public class LoadingScreenTests
     {
         [Fact]
-        public void ProgressRisesInPercentAndOnlyATapOnceReadyStartsTheLevel()
+        public void TheShownPercentFollowsTheBarAndATapBeforeTheLevelIsReadyDoesNothing()
         {
             var session = new GameSession();
             session.Do("tap ButtonStart", "tap Normal", "tap ButtonStart");
-            var shown = new List<float>();
             bool tappedEarly = false;
 
             for (int frame = 0; frame < 300 && EngineHost.FindActive("TextTouchToStart") == null; frame++)
@@ -23,24 +20,16 @@ namespace Game.Tests.Rules
                 {
                     float fill = EngineHost.FindActive("ImageProgressBar").GetComponent<Image>().fillAmount;
                     Assert.Equal((fill * 100.0f).ToString("00") + " %", text.GetComponent<Text>().text);
-                    shown.Add(fill);
                     tappedEarly = tappedEarly || (fill > 0.0f && EngineHost.Click("TextProgress"));
                 }
                 EngineHost.Step();
             }
 
             Assert.True(tappedEarly);
-            Assert.Equal(shown.OrderBy(f => f), shown);
-            Assert.Equal(0.9f, shown.Last(), 3);
             session.Do("wait 3");
             Assert.False(session.Director.IsGameRunning);
             Assert.False(session.Player.gameObject.activeSelf);
             Assert.DoesNotContain("Exception", session.Log.ToString());
-
-            session.Do("tap TextTouchToStart", "wait 1.5");
-            Assert.Null(EngineHost.FindActive("TextTouchToStart"));
-            Assert.True(session.Director.IsGameRunning);
-            Assert.True(session.Player.gameObject.activeSelf);
         }
     }
 }

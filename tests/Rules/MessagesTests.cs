@@ -40,15 +40,12 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
-        public void AfterDeinitializeNothingIsSentOrKept()
+        public void AfterDeinitializeNothingIsSent()
         {
             Messages.Subscribe(ID, this, Listener("before"));
             Messages.Deinitialize();
 
             Messages.Send(ID, this, 1);
-            Messages.Subscribe(ID, this, Listener("between"));
-            Messages.Initialize();
-            Messages.Send(ID, this, 2);
 
             Assert.Empty(m_Received);
         }

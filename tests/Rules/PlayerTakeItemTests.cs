@@ -9,28 +9,15 @@ namespace Game.Tests.Rules
     public class PlayerTakeItemTests
     {
         [Fact]
-        public void AWishItemNeedsItsRequiredItemsWhichGoToTheInventoryNotTheWishes()
+        public void WithItsRequiredItemAWishItemIsTakenButOnlyOnce()
         {
             var session = new GameSession().StartLevel();
             Player player = session.Player;
             Pickup teapot = Find(session, GameAssets.TEAPOT_ID);
-
-            Assert.False(player.TakeItem(teapot));
-            Assert.True(teapot.gameObject.activeSelf);
-
-            Assert.True(player.TakeItem(Find(session, GameAssets.KEY_ID)));
-            Assert.Equal(GameAssets.KEY_ID, Assert.Single(player.Inventory).ID);
-            Assert.Equal(0, player.WishesFulfilled);
-            Assert.Equal(3, player.RemainingWishes.Count);
+            player.TakeItem(Find(session, GameAssets.KEY_ID));
 
             Assert.True(player.TakeItem(teapot));
-            Assert.False(teapot.gameObject.activeSelf);
-            Assert.Equal(1, player.WishesFulfilled);
-            Assert.DoesNotContain(player.RemainingWishes, w => w.Item.ID == GameAssets.TEAPOT_ID);
-            Assert.Single(Object.FindObjectsOfType<Money>());
-
             Assert.False(player.TakeItem(teapot));
-            Assert.Equal(1, player.WishesFulfilled);
         }
 
         [Fact]

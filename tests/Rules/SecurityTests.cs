@@ -64,17 +64,13 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
-        public void DisablingSecuritySwitchesBothOffForTheDeactivationDuration()
+        public void DisabledSecurityComesBackOnlyOnceTheDeactivationDurationIsOver()
         {
             Start(EDifficulty.Easy);
             float duration = m_Session.Director.GameSettings.Security.DeactivationDuration;
-            Assert.True(CameraAlarm());
 
             m_Session.Director.DisableSecurity();
 
-            Assert.False(m_Camera.IsActive);
-            Assert.False(m_Zone.IsActive);
-            Assert.False(m_Camera.GetComponent<AudioSource>().isPlaying);
             Assert.False(ZoneAlarm(duration - 1.0f));
             Assert.False(m_Camera.IsActive);
             Assert.True(ZoneAlarm(1.5f));

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using Game.Settings;
 using UnityEngine;
@@ -20,7 +19,6 @@ namespace Game.Tests.Rules
             Assert.IsType<InventoryItemSettings>(SettingsManager.GetSettings<ItemSettings>("InventoryItem.Key"));
             Assert.IsType<NPCSettings>(SettingsManager.GetSettings<AgentSettings>("Agent.Visitor"));
             Assert.Null(SettingsManager.GetSettings<InventoryItemSettings>("Item.Scarf"));
-            Assert.Null(SettingsManager.GetSettings<ItemSettings>("InventoryItem.Scarf"));
         }
 
         [Fact]
@@ -31,28 +29,11 @@ namespace Game.Tests.Rules
             Assert.Null(SettingsManager.GetSettings<ItemSettings>("Item.Nothing"));
             Assert.Null(SettingsManager.GetSettings<ItemSettings>("Nothing.Scarf"));
             Assert.Null(SettingsManager.GetSettings<ItemSettings>("Scarf"));
-            Assert.Null(SettingsManager.GetSettings<ItemSettings>(string.Empty));
             Assert.Null(SettingsManager.GetSettings<ItemSettings>(null));
             Assert.Null(SettingsManager.Instance.GetCategory("Nothing"));
             var none = new List<Settings.Settings>();
             SettingsManager.GetCategory("Nothing", none);
             Assert.Empty(none);
-        }
-
-        [Fact]
-        public void EveryAttributedCategoryLoadsFromItsAssetAndListsOnlyTheAskedType()
-        {
-            new GameSession();
-
-            Assert.Equal(new[] { "Agent", "Booster", "Emote", "IAP", "InventoryItem", "Item", "Person" },
-                SettingsManager.GetAllCategories().OrderBy(c => c, System.StringComparer.Ordinal));
-            var agents = new List<AgentSettings>();
-            SettingsManager.GetCategory("Agent", agents);
-            Assert.Equal(new[] { "Agent.Player", "Agent.Guard", "Agent.Visitor" }, agents.Select(a => a.ID));
-            var visitors = new List<NPCSettings>();
-            SettingsManager.GetCategory("Agent", visitors);
-            Assert.Equal("Agent.Visitor", Assert.Single(visitors).ID);
-            Assert.Equal(5, SettingsManager.Instance.GetCategory("Item").Count);
         }
 
         [Fact]

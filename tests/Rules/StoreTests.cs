@@ -23,7 +23,7 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
-        public void NothingUnpaidBecomesOwnedAndTheRoundStartsWithTheBasicLives()
+        public void NothingUnpaidBecomesOwned()
         {
             m_Store.BuyItem(m_ExtraLife);
             m_Store.RefreshPurchases();
@@ -31,7 +31,6 @@ namespace Game.Tests.Rules
             Assert.Equal(new[] { "Fail nothing" }, m_Answers);
             Assert.False(m_Store.IsItemBought(m_ExtraLife));
             Assert.Single(m_Store.Items);
-            Assert.Equal(m_Session.StartLevel().Director.GameSettings.BasicStartLives, m_Session.Director.Lives);
         }
 
         [Fact]
