@@ -178,7 +178,7 @@ namespace Game.Content
                 .Set("m_HighlightEffect", new GameplayEffectData());
 
             Zone<CrouchZone>("CrouchZone", level, South(4.0f), largeArea);
-            ContentUtils.Create<BoxCollider>("LowCeiling", level, new Vector3(4.0f, 1.45f, -6.5f)).size = new Vector3(3.0f, 0.3f, 3.0f);
+            ContentUtils.Create<BoxCollider>("LowCeiling", level, new Vector3(4.0f, 1.75f, -6.5f)).size = new Vector3(3.0f, 0.3f, 3.0f);
 
             var teleport = Zone<TeleportZone>("TeleportZone", level, South(8.0f), smallArea);
             AudioSource hum = teleport.gameObject.AddComponent<AudioSource>();
@@ -216,7 +216,7 @@ namespace Game.Content
             Transform leave = ContentUtils.Create("VisitorLeave", level, new Vector3(6.0f, 0.0f, 10.0f)).transform;
             var visitorSpawn = ContentUtils.Create<NPCSpawnPoint>("VisitorSpawn", level, new Vector3(6.0f, 0.0f, 8.0f));
             visitorSpawn.transform.forward = Vector3.back;
-            // a negative duration is no time limit (walk, rotate) or an instant end (wait)
+            // a negative duration is no time limit (walk, rotate)
             visitorSpawn.Set("m_AgentID", GameAssets.VISITOR_ID).Set("m_ScriptData", new AIScriptDataList
             {
                 Data = new[]
@@ -227,7 +227,7 @@ namespace Game.Content
                     Command(ECommandType.RotateTo, 4.0f, 4.0f, shopSign.transform),
                     new AIScriptCommandData { Type = ECommandType.ActivateObject, GameObject = shopLight, Duration = 1.0f },
                     new AIScriptCommandData { Type = ECommandType.DeactivateObject, GameObject = shopSign, Duration = 1.0f },
-                    Command(ECommandType.Wait, 0.0f, -1.0f),
+                    Command(ECommandType.Wait, 0.0f, 1.5f),
                     new AIScriptCommandData { Type = ECommandType.Interact, Interaction = door, IsOpen = false, Duration = 1.0f },
                     Command(ECommandType.GoTo, 2.0f, -1.0f, leave),
                     Command(ECommandType.Dead, 0.0f, 2.0f),

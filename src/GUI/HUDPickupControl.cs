@@ -105,7 +105,7 @@ namespace Game.GUI
 		{
 			GameplayDirector gameplay   = this.Frontend.GameplayDirector;
 
-			foreach (string itemID in m_Pickup.Settings.RequiredItems)
+			foreach (string itemID in m_Pickup.Settings.RequiredItems ?? new string[0])
 			{
 				if (gameplay.Player.HasInventoryItem(itemID))
 				{

@@ -22,7 +22,7 @@ namespace Game.Gameplay
         private int m_AnimParamID = Animator.StringToHash("interaction");
 
         private Animator m_Animator;
-        private float m_FinishTime;
+        private float m_FinishTime = float.MinValue;
 
         protected virtual void OnDeactivated() { }
 

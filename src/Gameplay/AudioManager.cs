@@ -25,6 +25,7 @@ namespace Game.Gameplay
         public void StartSneaking()
         {
             if (m_StartSneakingCoroutine != null) StopCoroutine(m_StartSneakingCoroutine);
+            if (m_StopSneakingCoroutine != null) StopCoroutine(m_StopSneakingCoroutine);
             m_StartSneakingCoroutine = StartCoroutine(VolumeDown_Coroutine(Music, 1f, MusicVolume, 0f));
 
             MusicSneaking.Play();
@@ -32,6 +33,7 @@ namespace Game.Gameplay
 
         public void StopSneaking()
         {
+            if (m_StartSneakingCoroutine != null) StopCoroutine(m_StartSneakingCoroutine);
             if (m_StopSneakingCoroutine != null) StopCoroutine(m_StopSneakingCoroutine);
             m_StopSneakingCoroutine = StartCoroutine(VolumeUp_Corotuine(Music, 1f, 0, MusicVolume));
 

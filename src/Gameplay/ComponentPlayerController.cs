@@ -101,7 +101,7 @@ namespace Game.Gameplay
 
         protected override void OnRespawned(Agent agent)
         {
-            base.OnRespawn(agent);
+            base.OnRespawned(agent);
             ResetAgent();
         }
 
@@ -246,6 +246,7 @@ namespace Game.Gameplay
         private void UpdateAnimations()
         {
             Owner.Animator.SetBool(m_AttackAnimHash, m_AttackMeleeParam);
+            Owner.Animator.SetInteger(m_PickupAnimHash, m_PickupParam);
         }
 
         private void ResetAnimParams()

@@ -245,7 +245,7 @@ namespace Game.Gameplay
             {
                 // Sakladigi kutu sadece tek kisinin gizlenmesine musaade ediyor.
                 // Kuya yaslandiginda daha yakindan gozukmesine sebep olan overlap olayi soz konusu olmasin diye radiusu kisaltiyoruz.
-                CharacterController.radius = 0.5f;
+                CharacterController.radius = 0.125f;
             }
         }
 
@@ -444,12 +444,13 @@ namespace Game.Gameplay
         }
 
         /// <summary>
-        /// Casts upward from Position for the current controller height against the Default layer,
-        /// ignoring triggers. Any hit means standing up would clip into geometry.
+        /// Casts upward from Position for the standing controller height (twice the crouched one)
+        /// against the Default layer, ignoring triggers. Any hit means standing up would clip into
+        /// geometry.
         /// </summary>
         private bool GetCanStand()
         {
-            float height = CharacterController.height;
+            float height = IsCrouching ? CharacterController.height * 2f : CharacterController.height;
 
             RaycastHit raycastHit;
             bool castedTop = Physics.Raycast(Position, Vector3.up, out raycastHit, height, LayerMask.GetMask("Default"), QueryTriggerInteraction.Ignore);
@@ -546,7 +547,7 @@ namespace Game.Gameplay
                 return;
             }
 
-            if (pickup.Settings.RequiredItems.Length == 0)
+            if (pickup.Settings.RequiredItems.SafeLength() == 0)
             {
                 return;
             }

@@ -56,8 +56,13 @@ namespace Game.Gameplay
 			{
 				AgentSpawnPoint spawnPoint = m_EnemySpawnPoints[i];
 				// The cached agent is removed from the pool; it goes back only when DespawnEnemies
-				// runs. Spawn points whose agent ID has no cached agent make the lookup index -1.
+				// runs. Spawn points whose agent ID has no cached agent are skipped.
 				Enemy enemy = GetCachedAgent(spawnPoint.AgentID) as Enemy;
+				if (enemy == null)
+				{
+					continue;
+				}
+
 				RegisterPatrolWaypoints(enemy, spawnPoint as EnemySpawnPoint);
 
 				enemy.Spawn(spawnPoint);
@@ -104,6 +109,7 @@ namespace Game.Gameplay
 				// Waypoints are read from enemy.SpawnPoint, so this must run before the enemy
 				// loses that reference.
 				UnregisterPatrolWaypoints(enemy);
+				enemy.Despawn();
 
 				// Removs last
 				this.SpawnedEnemies.RemoveAt(i);
@@ -120,19 +126,19 @@ namespace Game.Gameplay
 		/// </summary>
 		public Pickup SpawnItem(ItemSettings settings)
 		{
-			// Any non-null settings take this branch, so the inventory and booster branches below
-			// are never reached.
-			if(settings != null)
-			{
-				return m_ItemSpawner.SpawnItem(settings);
-			}
-			else if(settings is InventoryItemSettings)
+			// Inventory items and boosters go to their own spawners, any other settings to the
+			// item spawner.
+			if(settings is InventoryItemSettings)
 			{
 				return m_InventoryItemSpawner.SpawnItem(settings);
 			}
 			else if (settings is BoosterItemSettings)
 			{
 				return m_BoosterSpawner.SpawnItem(settings);
+			}
+			else if(settings != null)
+			{
+				return m_ItemSpawner.SpawnItem(settings);
 			}
 			return null;
 		}
@@ -159,6 +165,11 @@ namespace Game.Gameplay
 		public void SpawnNPC(NPCSpawnPoint spawnPoint)
 		{
 			NPC npc = this.GetCachedAgent(spawnPoint.AgentID) as NPC;
+			if (npc == null)
+			{
+				return;
+			}
+
 			npc.Spawn(spawnPoint);
 			m_SpawnedNPCs.Add(npc);
 		}
@@ -204,7 +215,7 @@ namespace Game.Gameplay
 
 			foreach (Wish wish in base.GameplayDirector.Wishlist)
 			{
-				foreach (string requiredItem in wish.Item.RequiredItems)
+				foreach (string requiredItem in wish.Item.RequiredItems ?? new string[0])
 				{
 					itemIDs.AddUnique(requiredItem);
 				}
@@ -394,7 +405,12 @@ namespace Game.Gameplay
 				}
 			}
 
-			// If no agent matched, index stays -1 and indexing the list throws.
+			// No cached agent has that ID.
+			if (index < 0)
+			{
+				return null;
+			}
+
 			Agent cachedAgent = m_AgentCache[index];
 			m_AgentCache.RemoveAt(index);
 

@@ -92,6 +92,8 @@ namespace Game.Gameplay
         {
             for (int i = 0; i < m_Prefabs.SafeLength(); i++)
             {
+                if (m_Prefabs[i] == null) continue;
+
                 Trap trap = m_Cache.Get(m_Prefabs[i].name) as Trap;
                 trap.ReturnToCache();
             }
@@ -104,7 +106,10 @@ namespace Game.Gameplay
                 return null;
             }
 
-            return m_Cache.Get(((ICacheableObject)m_Prefabs[0]).ID) as Trap;
+            // The first prefab in the list; empty slots are passed over.
+            Trap prefab = System.Array.Find(m_Prefabs, obj => obj != null);
+
+            return m_Cache.Get(((ICacheableObject)prefab).ID) as Trap;
         }
 
         private Trap GetTrap(string trapID)

@@ -38,6 +38,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { m_Parameters[id] = value; }
         public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
+        public void SetInteger(int id, int value) { m_Parameters[id] = value; }
         public void SetTrigger(int id) { m_Parameters[id] = true; }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { }

@@ -44,6 +44,15 @@ namespace Game.Tests.Jobs
             Assert.True(session.Until(session.Shows("Text: Find the gifts on the wish list"), 4.0f));
             Assert.DoesNotContain("GameplayStartView", session.Screen);
             Assert.True(session.Until(session.Shows("Text: A guard patrols behind the shelves."), 4.0f));
+
+            // Despawned guards leave the level for the pool; a spawn with the pool empty spawns none.
+            var guards = director.Enemies.ToList();
+            director.SpawnManager.DespawnEnemies();
+            Assert.All(guards, e => Assert.False(e.gameObject.activeSelf));
+            director.SpawnManager.SpawnEnemies();
+            director.SpawnManager.SpawnEnemies();
+            Assert.Equal(guards.OrderBy(e => e.name), director.Enemies.OrderBy(e => e.name));
+            Assert.All(guards, e => Assert.True(e.gameObject.activeSelf));
         }
 
         [Fact]
@@ -196,6 +205,7 @@ namespace Game.Tests.Jobs
             Assert.Same(box.transform, player.Camera.transform.parent.parent);
             Assert.Equal(50.0f, player.Camera.fieldOfView);
             Assert.True(sneaking.isPlaying);
+            Assert.True(player.CharacterController.radius < 0.25f);
             Vector3 boxAt = box.Position;
             session.Do("move 0 -1 1");
             Assert.Equal(boxAt.z - 1.0f, box.Position.z, 1);

@@ -1,4 +1,5 @@
 using System.Linq;
+using Game.Content;
 using Game.Gameplay;
 using Game.Gameplay.AI;
 using UnityEngine;
@@ -113,6 +114,7 @@ namespace Game.Tests.Jobs
 
             Assert.True(session.Until(() => door.IsOpen, 5.0f));
             Assert.Equal(0.0f, Play.Flat(visitor.Position, new Vector3(6.0f, 0.0f, 6.0f)), 0);
+            Assert.False(visitor.Animator.GetBool("Walk"));
             Assert.True(session.Until(() => EngineHost.FindActive("ShopLight") != null, 8.0f));
             Assert.True(visitor.Forward.z > 0.9f);
             Assert.True(session.Until(() => EngineHost.FindActive("ShopSign") == null, 2.0f));
@@ -138,6 +140,11 @@ namespace Game.Tests.Jobs
             Assert.False(trap.gameObject.activeSelf);
             Assert.DoesNotContain("TextHold", session.Screen);
             Assert.Same(trap, session.Director.TrapsManager.SpawnTrap(Vector3.zero));
+
+            // An empty slot in the prefab list is passed over.
+            TrapsManager traps = session.Director.TrapsManager.Set("m_Prefabs", new[] { null, GameAssets.TrapPrefab });
+            traps.Initialize(session.Director);
+            Assert.NotNull(traps.SpawnTrap(Vector3.zero));
         }
 
         private static string State(Enemy enemy)

@@ -2,6 +2,7 @@ using System.Linq;
 using Game.Content;
 using Game.Gameplay;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests.Rules
@@ -18,6 +19,23 @@ namespace Game.Tests.Rules
 
             Assert.True(player.TakeItem(teapot));
             Assert.False(player.TakeItem(teapot));
+
+            // The teapot is heavy: the next frame plays one of the three pickup animations.
+            EngineHost.Step();
+            Assert.InRange(player.Animator.GetInteger("pickup"), 1, 3);
+        }
+
+        [Fact]
+        public void APickupWithNoRequirementListIsTakenByAPlayerWithAMeleeWeapon()
+        {
+            var session = new GameSession().StartLevel();
+            Player player = session.Player;
+            Pickup scarf = Find(session, GameAssets.SCARF_ID);
+            player.Settings.MeleeWeaponID = GameAssets.KEY_ID;
+            scarf.Settings.RequiredItems = null;
+
+            Assert.True(player.TakeItem(scarf));
+            Assert.Equal(1, player.WishesFulfilled);
         }
 
         [Fact]

@@ -20,7 +20,7 @@ namespace Game.Gameplay.AI
         }
 
         /// <summary>
-        /// Only a negative duration finishes this step. The base countdown is not called.
+        /// A negative duration finishes this step at once; otherwise the base countdown does.
         /// </summary>
         protected override void OnUpdate(float deltaTime)
         {
@@ -29,6 +29,8 @@ namespace Game.Gameplay.AI
                 IsFinished = true;
                 return;
             }
+
+            base.OnUpdate(deltaTime);
         }
     }
 }

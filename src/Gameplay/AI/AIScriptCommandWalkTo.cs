@@ -23,11 +23,12 @@ namespace Game.Gameplay.AI
         }
 
         /// <summary>
-        /// Stops the agent so the next step starts from a standstill.
+        /// Stops the agent and its walk animation so the next step starts from a standstill.
         /// </summary>
         protected override void OnDeactivate()
         {
             Owner.NavMeshAgent.isStopped = true;
+            SetAnimation(false);
 
             base.OnDeactivate();
         }

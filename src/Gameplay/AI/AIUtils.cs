@@ -48,7 +48,7 @@ namespace Game.Gameplay.AI
 				}
 
 				dir = data.endPos - navMeshAgent.transform.position;
-				navMeshAgent.transform.position += dir.normalized * speed * Time.deltaTime;
+				navMeshAgent.transform.position += dir.normalized * Mathf.Min(speed * Time.deltaTime, dir.magnitude);
 
 				if (dir.normalized.magnitude > 0)
 				{

@@ -98,7 +98,7 @@ namespace Game.Gameplay.AI
     {
          public static bool IsValid(this Fact @this)
         {
-            return @this != null && !@this.IsValid;
+            return @this != null && @this.IsValid;
         }
     }
 }
