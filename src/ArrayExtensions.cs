@@ -58,8 +58,7 @@ public static class ArrayExtensions {
 	public static bool Contains<T>(this T[] array, T item) {
 		for (int i = 0; i < array.SafeLength(); i++) {
 			var element = array[i];
-			// Throws if an element of the array is null.
-			if (element.Equals(item)) {
+			if (Equals(element, item)) {
 				return true;
 			}
 		}

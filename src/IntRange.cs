@@ -33,7 +33,7 @@ namespace Game
 
         public int GetRandomValue()
         {
-            return UnityEngine.Random.Range(Min, Max);
+            return UnityEngine.Random.Range(Min, Max + 1);
         }
 
         public bool IsInRange(int value)

@@ -39,7 +39,7 @@ public class LocalizedText : Text
 
         // A literal backslash-n in the source text becomes a real line break.
         if (m_DisplayText != null)
-            m_DisplayText = m_DisplayText.Replace("\\n", "\n\r");
+            m_DisplayText = m_DisplayText.Replace("\\n", "\n");
 
         return m_DisplayText;
     }
@@ -62,5 +62,7 @@ public class LocalizedText : Text
     void SetTextDirty()
     {
         m_DisplayText = null;
+        SetVerticesDirty();
+        SetLayoutDirty();
     }
 }

@@ -46,10 +46,15 @@ namespace Game
                 return;
             }
 
-            List<ReceiverData> receivers = data.Subscribers;
-            for (int r = 0; r < receivers.Count; r++)
+            // A copy, so a subscriber that unsubscribes while the message is sent skips no other;
+            // one that has unsubscribed hears nothing more.
+            ReceiverData[] receivers = data.Subscribers.ToArray();
+            for (int r = 0; r < receivers.Length; r++)
             {
-                receivers[r].Callback(sender, param);
+                if (data.Subscribers.Contains(receivers[r]))
+                {
+                    receivers[r].Callback(sender, param);
+                }
             }
         }
 

@@ -33,7 +33,7 @@ namespace Game
         /* Methods */
         public EWishPriority GetRandomValue()
         {
-            return (EWishPriority)UnityEngine.Random.Range((int)Min, (int)Max);
+            return (EWishPriority)UnityEngine.Random.Range((int)Min, (int)Max + 1);
         }
 
         public bool IsInRange(EWishPriority priority)

@@ -74,11 +74,11 @@ namespace Game.Content
             assets.Add("Settings/Settings_Boosters", CreateAsset("Settings_Boosters",
                 Cocoa()));
             assets.Add("Settings/Settings_Persons", CreateAsset("Settings_Persons",
-                Person("Mother", 2500, new IntRange(2, 3),
+                Person("Mother", 2500, new IntRange(2, 2),
                     Wish(SCARF_ID, EWishPriority.Normal, EWishPriority.VeryHigh),
                     Wish(TEAPOT_ID, EWishPriority.Normal, EWishPriority.High),
                     Wish(CANDLE_ID, EWishPriority.VeryLow, EWishPriority.Low)),
-                Person("Son", 2502, new IntRange(1, 2),
+                Person("Son", 2502, new IntRange(1, 1),
                     Wish(SLED_ID, EWishPriority.Low, EWishPriority.VeryHigh),
                     Wish(SKATES_ID, EWishPriority.Low, EWishPriority.VeryHigh))));
             assets.Add("Settings/Settings_Emotes", CreateAsset("Settings_Emotes",

@@ -84,6 +84,8 @@ namespace Game.GUI
 				hintItem.SetItem(items[i]);
 			}
 
+			m_TextHeader.text = GetHeaderText(items);
+
 			Show();
 		}
 

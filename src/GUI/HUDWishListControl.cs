@@ -40,11 +40,17 @@ namespace Game.GUI
         }
 
         /// <summary>
-        /// Builds one item per wish with no duplicate check; GenerateWishlist matches later by item
-        /// ID, so the first item with a given ID is the one that gets updated.
+        /// Replaces the items of an earlier list with one item per wish; GenerateWishlist matches
+        /// later by item ID.
         /// </summary>
         private void OnWishlistGenerated(object sender, object data)
         {
+            foreach (var old in m_Items)
+            {
+                UnityEngine.Object.Destroy(old.gameObject);
+            }
+            m_Items.Clear();
+
             var wishlist = Frontend.GameplayDirector.Wishlist;
             foreach (var entry in wishlist)
             {

@@ -19,8 +19,7 @@ namespace Game.GUI
         private Text m_DetailDescription;
         private LocalizedText m_TextEmpty;
         /// <summary>
-        /// One control per distinct item ID; controls are never removed when an item leaves the
-        /// inventory.
+        /// One control per distinct item ID; a control goes when its item leaves the inventory.
         /// </summary>
         private List<InventoryItemControl> m_InventotyItems = new List<InventoryItemControl>(16);
 
@@ -68,6 +67,13 @@ namespace Game.GUI
         private void GenerateInventory()
         {
             var player = Frontend.GameplayDirector.Player;
+            foreach (var control in m_InventotyItems.FindAll(obj => !player.HasInventoryItem(obj.Settings.ID)))
+            {
+                m_InventotyItems.Remove(control);
+                UnityEngine.Object.Destroy(control.gameObject);
+                SetDetail(null);
+            }
+
             foreach (var item in player.Inventory)
             {
                 // Items are matched by ID, so two inventory entries with the same ID share one

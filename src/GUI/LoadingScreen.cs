@@ -37,6 +37,8 @@ namespace Game.GUI
         {
             this.gameObject.SetActive(true);
             m_SceneName = sceneName;
+            m_IsSceneInitialized = false;
+            m_Scene = null;
             m_SceneToDestroy = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
             StartCoroutine(LoadScene_Coroutine(sceneName));
         }

@@ -54,6 +54,9 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original, parent, true, worldPositionStays);
         }
 
+        /// <summary>Destroys a GameObject with its children at once (Unity waits for the frame's end).</summary>
+        public static void Destroy(Object obj) { Engine.Destroy((GameObject)obj); }
+
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -39,6 +39,10 @@ namespace UnityEngine.UI
             if (m_FadeElapsed >= 0f)
                 Fade(m_FadeUnscaled ? Time.unscaledDeltaTime : Time.deltaTime);
         }
+
+        /// <summary>Nothing is drawn here, so there is no mesh or layout to rebuild.</summary>
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetLayoutDirty() { }
     }
 
     public abstract class MaskableGraphic : Graphic

@@ -1,6 +1,10 @@
+using System.Linq;
+using Game.GUI;
+using Game.Gameplay;
 using Game.Marketing;
 using Game.Settings;
 using UnityEngine;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests.Jobs
@@ -68,6 +72,13 @@ namespace Game.Tests.Jobs
             string said = session.Do("tap TextTouchToStart", "wait 1.5");
             Assert.Contains("Game Scene Start", said);
             Assert.DoesNotContain("LoadingScreen", session.Screen);
+            Assert.True(session.Director.IsGameRunning);
+
+            // The kept loading screen loads the level again: the new one is initialized and started.
+            GameplayDirector first = session.Director;
+            EngineHost.RootObjects.Select(root => root.GetComponent<LoadingScreen>()).First(screen => screen != null).LoadScene("Vankovka");
+            session.Do("wait 3", "tap TextTouchToStart", "wait 1.5");
+            Assert.NotSame(first, session.Director);
             Assert.True(session.Director.IsGameRunning);
         }
 

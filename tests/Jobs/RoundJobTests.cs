@@ -1,7 +1,9 @@
 using System.Linq;
+using Game.GUI;
 using Game.Gameplay;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Jobs
@@ -161,6 +163,7 @@ namespace Game.Tests.Jobs
 
             session.Do("move 1 0 2", "wait 0.2", "tap ButtonUse");
             Assert.Contains("Text: Hanging star", session.Screen);
+            Assert.Equal("First deal with this:", Object.FindObjectOfType<HUDInteractionControl>().GetComponentInChildren<Text>("TextHeader", true).text);
 
             session.Do("move -1 0 1", "wait 0.2", "tap ButtonUse");
             Assert.Contains("Text: The star falls down.", session.Screen);

@@ -40,6 +40,24 @@ namespace Game.Tests.Rules
         }
 
         [Fact]
+        public void ASubscriberThatUnsubscribesWhileHearingMakesNoOtherMissTheMessage()
+        {
+            Action<object, object> once = null;
+            once = (sender, data) =>
+            {
+                m_Received.Add("once");
+                Messages.Unsubscribe(ID, this, once);
+            };
+            Messages.Subscribe(ID, this, once);
+            Messages.Subscribe(ID, this, Listener("next"));
+
+            Messages.Send(ID, this, 1);
+            Messages.Send(ID, this, 2);
+
+            Assert.Equal(new[] { "once", "next 1", "next 2" }, m_Received);
+        }
+
+        [Fact]
         public void AfterDeinitializeNothingIsSent()
         {
             Messages.Subscribe(ID, this, Listener("before"));

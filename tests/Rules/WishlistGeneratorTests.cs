@@ -85,7 +85,7 @@ namespace Game.Tests.Rules
 
         private static PersonSettings.WishlistConditionData Rule(int amount, EWishPriority priority)
         {
-            return new PersonSettings.WishlistConditionData { Amount = new IntRange(amount, amount + 1), Priority = priority };
+            return new PersonSettings.WishlistConditionData { Amount = new IntRange(amount, amount), Priority = priority };
         }
 
         private static WishListItem Wish(string id, EWishPriority min = EWishPriority.VeryLow, EWishPriority max = EWishPriority.VeryHigh)

@@ -221,6 +221,17 @@ namespace UnityEngine.StandIn
             c.EngineDisable();
         }
 
+        internal static void Destroy(GameObject go)
+        {
+            if (go.m_Destroyed)
+                return;
+            if (go.m_Transform.m_Parent != null)
+                go.m_Transform.m_Parent.m_Children.Remove(go.m_Transform);
+            else
+                RemoveRoot(go);
+            DestroyTree(go);
+        }
+
         static void DestroyTree(GameObject go)
         {
             foreach (var c in go.m_Components.ToArray())
