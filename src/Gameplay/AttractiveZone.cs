@@ -247,6 +247,7 @@ namespace Game.Gameplay
 
             Audio.Stop();
             m_SelfDeactivationTime = 0.0f;
+            m_AIDeactivationTime = 0.0f;
             IsAlarm = false;
         }
 

@@ -227,6 +227,9 @@ namespace Game.Gameplay
             if (GameplayDirector == null) return;
             if (m_HighlightEffect.Effect == null) return;
 
+            // A glow that ran out by itself is back in its pool; let it go so it can start again.
+            if (m_RunningEffect != null && m_RunningEffect.IsFinished) m_RunningEffect = null;
+
             if (m_IsPlayerInside)
             {
                 StopEffect();
@@ -268,7 +271,8 @@ namespace Game.Gameplay
         private void StartEffect()
         {
 
-            // Only one pooled effect per box at a time; it is kept until StopEffect gives it back.
+            // Only one pooled effect per box at a time; it is kept until StopEffect gives it back or
+            // it runs out.
             if (m_RunningEffect != null) return;
 
             // If the highlight prefab has no pool in EffectManager this is null, and the next line

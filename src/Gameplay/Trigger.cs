@@ -89,8 +89,9 @@ namespace Game.Gameplay
 
         void IGameplayObject.Deinitialize()
         {
-            // Only the enter listeners are cleared; exit and stay subscribers stay attached.
             m_AgentEnter = null;
+            m_AgentExit = null;
+            m_AgentStay = null;
         }
 
         void IGameplayObject.Reset()

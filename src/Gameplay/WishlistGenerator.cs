@@ -46,6 +46,10 @@ namespace Game.Gameplay
                 if (result.Exists(obj=> obj.Item.ID == personWish.ItemID))
                     continue;
 
+                // Ignore an item this person lists twice
+                if (m_PersonalWishlist.Exists(obj => obj.ItemID == personWish.ItemID))
+                    continue;
+
                 ItemSettings item = SettingsManager.GetSettings<ItemSettings>(personWish.ItemID);
 
                 // Ignore items with conflicting items active (per-person and global wishlists)

@@ -92,8 +92,8 @@ namespace Game.Gameplay.AI
         }
 
         /// <summary>
-        /// Clears the finished flag and target so the next entry starts fresh, and starts the
-        /// reactivation lockout.
+        /// Clears the finished flag, target and look direction so the next entry starts fresh, and
+        /// starts the reactivation lockout.
         /// </summary>
         public void ExitState()
         {
@@ -103,6 +103,7 @@ namespace Game.Gameplay.AI
             m_PlannedSpeach = null;
             this.IsFinished = false;
             this.TargePosition = Vector3.zero;
+            this.LookDirection = Vector3.zero;
         }
 
         /// <summary>
