@@ -107,8 +107,6 @@ namespace Game.Gameplay
 
         private void UpdateMovement()
         {
-            bool active = true;
-
             // Paralysis freezes all movement, including gravity and spectator flight.
             if (m_PlayerOwner.IsParalyzed)
                 return;
@@ -141,7 +139,7 @@ namespace Game.Gameplay
                 else
                 {
                     // Being hidden forces crouch movement and crouch speed.
-                    bool isCrouching = m_PlayerOwner.IsCrouching || m_PlayerOwner.IsHidden == active;
+                    bool isCrouching = m_PlayerOwner.IsCrouching || m_PlayerOwner.IsHidden;
                     MovementType   = isCrouching ? EMovementType.Stealth : EMovementType.Walk;
                     // Assigning through CurrentSpeed applies the MovementSpeed attribute: Speed 4
                     // with attribute 0.25 gives 5.

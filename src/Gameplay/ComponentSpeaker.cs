@@ -9,7 +9,7 @@ namespace Game.Gameplay
     {
         [SerializeField]
         private FloatRange m_SpeakInterval = new FloatRange(3, 10);
-        private float      m_NextSpeakTime;
+        private float      m_SpeakCooldown;
 
         public AudioSource Audio { get; set; } = null;
 
@@ -35,9 +35,8 @@ namespace Game.Gameplay
             if (clip.length > speakInterval)
                 speakInterval = clip.length;
 
-            // Despite the name this is a remaining-time countdown, decremented in OnUpdate, not an
-            // absolute time.
-            m_NextSpeakTime = speakInterval;
+            // A countdown, decremented in OnUpdate.
+            m_SpeakCooldown = speakInterval;
 
             return true;
         }
@@ -54,22 +53,22 @@ namespace Game.Gameplay
             base.OnSpawn(agent);
 
             // Each spawn starts with a random delay so characters do not all speak at once.
-            m_NextSpeakTime = m_SpeakInterval.GetRandomValue();
+            m_SpeakCooldown = m_SpeakInterval.GetRandomValue();
         }
 
         protected override void OnUpdate(float deltaTime)
         {
             base.OnUpdate(deltaTime);
 
-            if (m_NextSpeakTime > 0f)
+            if (m_SpeakCooldown > 0f)
             {
-                m_NextSpeakTime -= deltaTime;
+                m_SpeakCooldown -= deltaTime;
             }
         }
 
         private bool GetCanSpeak()
         {
-            return m_NextSpeakTime <= 0f;
+            return m_SpeakCooldown <= 0f;
         }
     }
 }

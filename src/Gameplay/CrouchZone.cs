@@ -8,17 +8,17 @@ namespace Game.Gameplay
         /// Only one flag is kept, so leaving any of several overlapping crouch zones clears it for
         /// all.
         /// </summary>
-        protected override void OnPlayerEnter(Player playerCollider)
+        protected override void OnPlayerEnter(Player player)
         {
-            base.OnPlayerEnter(playerCollider);
+            base.OnPlayerEnter(player);
 
             // Allow crouching here
             GameplayDirector.Player.IsInCrouchingZone = true;
         }
 
-        protected override void OnPlayerExit(Player playerCollider)
+        protected override void OnPlayerExit(Player player)
         {
-            base.OnPlayerExit(playerCollider);
+            base.OnPlayerExit(player);
 
             // Disallow crouching here
             GameplayDirector.Player.IsInCrouchingZone = false;

@@ -63,7 +63,7 @@ namespace Game.Gameplay
         public Fact GetFact(EFactType type)
         {
             int count = m_Facts.Count;
-            while (count-- > 0.0f)
+            while (count-- > 0)
             {
                 Fact fact = m_Facts[count];
                 if (!fact.IsValid)
@@ -81,7 +81,7 @@ namespace Game.Gameplay
         public Fact GetLastFactToInspect()
         {
             int count = m_Facts.Count;
-            while (count-- > 0.0f)
+            while (count-- > 0)
             {
                 Fact fact = m_Facts[count];
                 if (!fact.IsValid)
@@ -181,7 +181,7 @@ namespace Game.Gameplay
         private void InvalidateOtherFacts(Fact ignoredFact)
         {
             int count = m_Facts.Count;
-            while (count-- > 0.0f)
+            while (count-- > 0)
             {
                 Fact fact = m_Facts[count];
                 if (fact == ignoredFact)

@@ -169,16 +169,16 @@ namespace Game.Gameplay {
 
 			var enemies = SpawnManager.SpawnedEnemies;
 			int count = enemies.SafeCount();
-			bool set = false;
+			bool isPursuit = false;
 			for (int i = 0; i < count; i++) {
 				var enemy = enemies[i];
 				if (!enemy.IsPursuit) {
 					continue;
 				}
-				set = true;
+				isPursuit = true;
 				break;
 			}
-			m_IsPursuit = set;
+			m_IsPursuit = isPursuit;
 		}
 
 		#region ISceneObject

@@ -128,14 +128,13 @@ namespace Game.Gameplay
 
             var player = GameplayDirector.Player;
 
-            // Despite its name this is a full 3D distance, because the positions are not flattened
-            // with To2D.
-            float distanceXZ = Vector3.Distance(player.Position, Position);
+            // A full 3D distance: the positions are not flattened with To2D.
+            float distance = Vector3.Distance(player.Position, Position);
             // Collision comes back once the player is at least box half-width... more exactly box
             // size.x plus player radius plus 0.1 away; e.g. size.x 1 and radius 0.5 give 1.6.
             float collisionRequiredDistance = (m_PhysicsCollider.size.x + player.CharacterController.radius) + 0.1f;
              
-            if (distanceXZ < collisionRequiredDistance) return;
+            if (distance < collisionRequiredDistance) return;
 
             IgnorePlayerCollision(false);
         }
@@ -211,9 +210,8 @@ namespace Game.Gameplay
 
         private void SetModelState(bool isPlayerInside)
         {
-            const bool IS_ACTIVE = true;
             m_PlacedState.SetActive(!isPlayerInside);
-            m_UsingState.SetActive(isPlayerInside == IS_ACTIVE);
+            m_UsingState.SetActive(isPlayerInside);
         }
 
         private void IgnorePlayerCollision(bool ignore)

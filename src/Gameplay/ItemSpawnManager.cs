@@ -229,14 +229,13 @@ namespace Game.Gameplay
                 obj.SetActive(true);
             }
 
-            var iSpawnPoint = spawnPoint as IItemSpawnPoint;
             // The forward direction is applied first; SyncRotation then overrides it completely.
-            if (!iSpawnPoint.IgnoreForwardRotation)
+            if (!spawnPoint.IgnoreForwardRotation)
             {
                 pickup.transform.forward = spawnPoint.Forward;
             }
 
-            if (iSpawnPoint.SyncRotation)
+            if (spawnPoint.SyncRotation)
             {
                 pickup.transform.rotation = spawnPoint.transform.rotation;
             }

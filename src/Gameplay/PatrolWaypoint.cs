@@ -56,8 +56,7 @@ namespace Game.Gameplay
 
         public bool IsOwner(Agent agent)
         {
-            bool result = true;
-            return m_Owners.Contains(agent) == result;
+            return m_Owners.Contains(agent);
         }
 
         public bool IsLockOwner(Agent agent)

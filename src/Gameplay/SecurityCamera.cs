@@ -38,7 +38,7 @@ namespace Game.Gameplay
         private Agent m_Target;
         private Vector3 m_AlarmPosition;
         private AudioSource m_Audio;
-        private float m_AlarmEndTime;
+        private float m_AlarmTimeLeft;
         private float m_DisabledTime;
         private bool m_IsActive;
 
@@ -82,7 +82,7 @@ namespace Game.Gameplay
         /// </summary>
         void IGameplayObject.Reset()
         {
-            m_AlarmEndTime = 0.0f;
+            m_AlarmTimeLeft = 0.0f;
             m_Target = null;
             StopSound();
         }
@@ -216,17 +216,16 @@ namespace Game.Gameplay
 
         private void UpdateAlarm()
         {
-            // Zero marks no running alarm; despite its name m_AlarmEndTime holds the seconds left,
-            // not an end time.
-            if (m_AlarmEndTime == 0.0f)
+            // Zero marks no running alarm; otherwise m_AlarmTimeLeft holds the seconds left.
+            if (m_AlarmTimeLeft == 0.0f)
                 return;
 
             // Decrement alarm time
-            m_AlarmEndTime -= Time.deltaTime;
-            if (m_AlarmEndTime > 0.0f)
+            m_AlarmTimeLeft -= Time.deltaTime;
+            if (m_AlarmTimeLeft > 0.0f)
                 return;
 
-            m_AlarmEndTime = 0.0f;
+            m_AlarmTimeLeft = 0.0f;
             StopSound();
         }
 
@@ -309,7 +308,7 @@ namespace Game.Gameplay
             PlaySound();
             // AI is drawn to where the player stood at alarm time, not to where they are later.
             m_AlarmPosition = m_Target.Position;
-            m_AlarmEndTime = m_Director.GameSettings.Security.AlarmDuration;
+            m_AlarmTimeLeft = m_Director.GameSettings.Security.AlarmDuration;
 
             // Send noise message to all AI
             Messages.Send(MessageID.Noise.Appeared, this);
@@ -353,7 +352,7 @@ namespace Game.Gameplay
 
             if (!isActive)
             {
-                m_AlarmEndTime = 0.0f;
+                m_AlarmTimeLeft = 0.0f;
                 m_Target = null;
                 StopSound();
             }

@@ -63,12 +63,12 @@ namespace Game.Gameplay
                 return null;
             }
 
-            Trap bat = Instantiate(prefab, transform) as Trap;
+            Trap trap = Instantiate(prefab, transform);
 
-            bat.Initialize(GameplayDirector);
-            bat.SetActive(false);
+            trap.Initialize(GameplayDirector);
+            trap.SetActive(false);
 
-            return bat;
+            return trap;
         }
 
         private Trap GetPrefab(string name)

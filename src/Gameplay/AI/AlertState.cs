@@ -8,7 +8,7 @@ namespace Game.Gameplay.AI
     /// </summary>
     public class AlertState : AIState
     {
-        private float m_EndTime;
+        private float m_TimeLeft;
         private Fact m_Fact;
         private float m_LookAtTimer;
         private float m_GoToTimer;
@@ -30,7 +30,7 @@ namespace Game.Gameplay.AI
 
             m_AlertPosition = this.Owner.Position;
             // Holds a random duration that OnUpdate counts down to below zero.
-            m_EndTime = this.AIConfig.AlertDuration.GetRandomValue();
+            m_TimeLeft = this.AIConfig.AlertDuration.GetRandomValue();
         }
 
         protected override void OnExitState()
@@ -41,13 +41,13 @@ namespace Game.Gameplay.AI
             if (m_Fact != null)
                 m_Fact.IsValid = false;
 
-            m_EndTime = 0.0f;
+            m_TimeLeft = 0.0f;
         }
 
         protected override void OnUpdate(float deltaTime)
         {
             base.OnUpdate(deltaTime);
-            m_EndTime -= deltaTime;
+            m_TimeLeft -= deltaTime;
             if (ShouldExit())
             {
                 this.IsFinished = true;
@@ -138,7 +138,7 @@ namespace Game.Gameplay.AI
         /// </summary>
         private bool ShouldExit()
         {
-            if (m_EndTime < 0.0f)
+            if (m_TimeLeft < 0.0f)
                 return true;
 
             if (m_Fact.Lifetime < 0.0f)

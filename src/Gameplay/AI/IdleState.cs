@@ -9,7 +9,7 @@ namespace Game.Gameplay.AI
     /// </summary>
     public class IdleState : AIState
     {
-        private float m_EndTime;
+        private float m_TimeLeft;
         private float m_LookAtTimer;
 
         public IdleState(IAIEntity entity) : base(entity) { }
@@ -26,7 +26,7 @@ namespace Game.Gameplay.AI
             this.Owner.NavMeshAgent.isStopped = true;
             this.AnimController.StopMove(this.AnimParamMap);
 
-            m_EndTime = this.AIConfig.IdleDuration.GetRandomValue();
+            m_TimeLeft = this.AIConfig.IdleDuration.GetRandomValue();
             m_LookAtTimer = this.AIConfig.IdleLookAtDuration.GetRandomValue();
 
             this.Speeches = this.AIConfig.IdleSounds != null ? this.AIConfig.IdleSounds.Clips : null;
@@ -42,8 +42,8 @@ namespace Game.Gameplay.AI
         protected override void OnUpdate(float deltaTime)
         {
             base.OnUpdate(deltaTime);
-            m_EndTime -= deltaTime;
-            if (m_EndTime < 0.0f)
+            m_TimeLeft -= deltaTime;
+            if (m_TimeLeft < 0.0f)
             {
                 this.IsFinished = true;
                 return;
