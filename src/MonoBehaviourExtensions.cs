@@ -19,19 +19,15 @@ public static class MonoBehaviourExtensions
 
     public static bool IsPlayer(this Component component)
     {
-        const bool IS_PLAYER = true;
-
         if (component == null) return false;
         // CompareTag needs a tag that is defined in the project, so "Player" and "Enemy" must
         // exist as tags.
-        return component.CompareTag("Player") == IS_PLAYER;
+        return component.CompareTag("Player");
     }
 
     public static bool IsEnemy(this Component component)
     {
-        const bool IS_ENEMY = true;
-
         if (component == null) return false;
-        return component.CompareTag("Enemy") == IS_ENEMY;
+        return component.CompareTag("Enemy");
     }
 }

@@ -134,16 +134,16 @@ namespace Game
 
 		public static void SetIsInventoryTutorialDone(bool isDone)
 		{
-			int setBool = System.Convert.ToInt32(isDone);
-			PlayerPrefs.SetInt("InventoryTutorial", setBool);
+			int intValue = System.Convert.ToInt32(isDone);
+			PlayerPrefs.SetInt("InventoryTutorial", intValue);
 			PlayerPrefs.Save();
 		}
 
 		public static bool GetIsInventoryTutorialDone()
 		{
 			int result = PlayerPrefs.GetInt("InventoryTutorial", 0);
-			bool isPremium = System.Convert.ToBoolean(result);
-			return isPremium;
+			bool isDone = System.Convert.ToBoolean(result);
+			return isDone;
 		}
 
 		public static void SetIAP(IAPItemSettings settings, bool owned)

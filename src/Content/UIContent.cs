@@ -6,7 +6,7 @@ namespace Game.Content
     /// <summary>
     /// Makers of the plain GUI pieces the views and HUD controls are built of: panels, labels,
     /// texts, images and buttons, without art. Fixed labels are LocalizedTexts with their id in
-    /// the language table (1000-1999, notes/texts-ui.txt).
+    /// the language table (1000-1999).
     /// </summary>
     public static class UIContent
     {

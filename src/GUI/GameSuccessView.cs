@@ -94,11 +94,11 @@ namespace Game.GUI
         /// </summary>
         void SetTrophies()
         {
-            var failCount = Frontend.GameplayDirector.Attempt;
+            var attempt = Frontend.GameplayDirector.Attempt;
 
             m_Trophies[0].IsOn = true;
-            m_Trophies[1].IsOn = failCount <= 2;
-            m_Trophies[2].IsOn = failCount <= 1;
+            m_Trophies[1].IsOn = attempt <= 2;
+            m_Trophies[2].IsOn = attempt <= 1;
         }
     }
 }

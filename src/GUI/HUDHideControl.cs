@@ -85,10 +85,8 @@ namespace Game.GUI
 
 		private void ShowImage(bool isHiden)
 		{
-			bool show = true;
-
 			m_ImageHide.gameObject.SetActive(!isHiden);
-			m_ImageUnhide.gameObject.SetActive(isHiden == show);
+			m_ImageUnhide.gameObject.SetActive(isHiden);
 		}
 	}
 }

@@ -145,20 +145,20 @@ namespace Game.GUI
 		private string GetHeaderText(IHintItem item)
 		{
 			// ItemSettings selects the missing-item text and InteractiveObject the interaction
-			// text. Any other type keeps index 0.
-			int languageIndex = 0;
+			// text. Any other type keeps text id 0.
+			int textID = 0;
 
 			if (item is ItemSettings)
 			{
-				languageIndex = m_MissingItemTextIDSingular;
+				textID = m_MissingItemTextIDSingular;
 			}
 
 			if (item is InteractiveObject)
 			{
-				languageIndex = m_InteractionTextIDSingular;
+				textID = m_InteractionTextIDSingular;
 			}
 
-			return LocalizationManager.GetText(languageIndex);
+			return LocalizationManager.GetText(textID);
 		}
 
 		private string GetHeaderText(List<IHintItem> items)
@@ -170,19 +170,19 @@ namespace Game.GUI
 				return GetHeaderText(item);
 			}
 
-			int languageIndex = 0;
+			int textID = 0;
 
 			if (item is ItemSettings)
 			{
-				languageIndex = m_MissingItemTextIDPlural;
+				textID = m_MissingItemTextIDPlural;
 			}
 
 			if (item is InteractiveObject)
 			{
-				languageIndex = m_InteractionTextIDPlural;
+				textID = m_InteractionTextIDPlural;
 			}
 
-			return LocalizationManager.GetText(languageIndex);
+			return LocalizationManager.GetText(textID);
 		}
 	}
 }

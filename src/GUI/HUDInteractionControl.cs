@@ -78,8 +78,6 @@ namespace Game.GUI
 
 		protected override void OnShow()
 		{
-			bool show = true;
-
 			base.OnShow();
 
 			if (m_Interaction == null)
@@ -91,7 +89,7 @@ namespace Game.GUI
 			// that finishes after activation.
 			bool useIcon = GetShowUseIcon();
 
-			m_ImageUse.gameObject.SetActive(useIcon == show);
+			m_ImageUse.gameObject.SetActive(useIcon);
 		}
 
 		/// <summary>
@@ -161,14 +159,11 @@ namespace Game.GUI
 
 		private void ShowImage(bool isUse)
 		{
-			bool show = true;
-
-			m_ImageUse.gameObject.SetActive(isUse == show);
+			m_ImageUse.gameObject.SetActive(isUse);
 		}
 
 		private void TryShowHint()
 		{
-			GameplayDirector gameplay                       = this.Frontend.GameplayDirector;
 			InteractiveObject.EBlockingType blockingType    = m_Interaction.GetBlockingType();
 
 			// Nothing and Attempts blocks show no hint.

@@ -121,7 +121,7 @@ namespace Game.GUI
             // Each detail panel is the text's parent and is hidden while its text is empty.
             m_DetailName.transform.parent.gameObject.SetActive(!m_DetailName.text.IsNullOrEmpty());
             m_DetailDescription.transform.parent.gameObject.SetActive(!m_DetailDescription.text.IsNullOrEmpty());
-            m_TextEmpty.gameObject.SetActive(inventoryEmpty == true);
+            m_TextEmpty.gameObject.SetActive(inventoryEmpty);
         }
 
         private void SetDefaultFocus()

@@ -8,8 +8,7 @@ namespace Game.Marketing
         private static bool m_CheckRateUsState = false;
         public static bool CheckRateUsState { get
             {
-                bool locTrue = true;
-                return !GetIsRated() && m_CheckRateUsState == locTrue;
+                return !GetIsRated() && m_CheckRateUsState;
             }
             set
             {

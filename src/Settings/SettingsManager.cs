@@ -54,9 +54,8 @@ namespace Game.Settings
 
         public IList<Settings> GetCategory(string category)
         {
-            List<Settings> settings = new List<Settings>();
-            // TryGetValue overwrites the new list with null when the category is unknown, so
-            // callers can receive null.
+            List<Settings> settings;
+            // TryGetValue gives null when the category is unknown, so callers can receive null.
             m_SettingsTable.TryGetValue(category, out settings);
             return settings;
         }

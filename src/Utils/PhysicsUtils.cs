@@ -35,11 +35,10 @@ namespace Game.Utils
 
 			Vector3 position = Vector3.zero;
 			bool isValid = false;
-			float radius = sphereRadius;
-			float scanRadius = 360f;
+			float fullCircle = 360f;
 
 			// The default step is 30 degrees, which gives 12 probes per ring.
-			scanAngle = scanAngle <= 0 ? scanRadius / 12 : scanAngle;
+			scanAngle = scanAngle <= 0 ? fullCircle / 12 : scanAngle;
 			Vector3 dAngle = new Vector3(0f, scanAngle, 0f);
 
 			// Distance grows by 1 unit, so a start of 1 and a max of 4 tests rings 1, 2 and 3;
@@ -48,14 +47,14 @@ namespace Game.Utils
 			{
 				float angle = 0f;
 				Vector3 checkPosition = pivot + (forward * d);
-				while (angle < scanRadius && !isValid)
+				while (angle < fullCircle && !isValid)
 				{
 					if (checkedPositions != null)
 					{
 						checkedPositions.Add(checkPosition);
 					}
 
-					isValid = IsValidPosition(checkPosition, radius, layerMask);
+					isValid = IsValidPosition(checkPosition, sphereRadius, layerMask);
 					if (isValid)
 					{
 						break;
