@@ -7,12 +7,12 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 15, 16, 19 and 20: the options, the success, the zones and effects, and the audio check.
+    /// The options, the success, the zones and effects, and the audio check.
     /// </summary>
     public class EndJobTests
     {
         [Fact]
-        public void Job15_Options()
+        public void Options()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             session.Do("tap ButtonPause");
@@ -36,7 +36,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job16_Success()
+        public void Success()
         {
             var session = new GameSession(1).StartLevel(EDifficulty.Easy);
             session.Do("move 0 1 1", "wait 0.2", "tap ButtonTake", "move -1 0 4", "wait 0.2", "tap ButtonUse");
@@ -59,7 +59,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job19_ZonesAndEffects()
+        public void ZonesAndEffects()
         {
             var session = new GameSession(1).StartLevel(EDifficulty.Easy);
             Player player = session.Player;
@@ -93,7 +93,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job20_AudioCheck()
+        public void AudioCheck()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
 

@@ -10,13 +10,13 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 1-3, 17, 18 and 21: the main menu, the difficulty selection, the loading screen, the
+    /// The main menu, the difficulty selection, the loading screen, the
     /// rate-us prompt, the store's start and the texts.
     /// </summary>
     public class MenuJobTests
     {
         [Fact]
-        public void Job01_MainMenu()
+        public void MainMenu()
         {
             var session = new GameSession();
             string menu = session.Screen;
@@ -37,7 +37,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job02_DifficultySelection()
+        public void DifficultySelection()
         {
             var session = new GameSession();
             session.Do("tap ButtonStart", "tap Hard");
@@ -56,7 +56,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job03_LoadingScreen()
+        public void LoadingScreen()
         {
             var session = new GameSession();
             session.Do("tap ButtonStart", "tap Normal", "tap ButtonStart", "wait 0.6");
@@ -83,7 +83,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job17_RateUsPrompt()
+        public void RateUsPrompt()
         {
             var session = new GameSession();
             PlayRound(session);
@@ -109,7 +109,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job18_StoreStartsWithTheMenu()
+        public void StoreStartsWithTheMenu()
         {
             new GameSession();
             InAppPurchaseManager store = InAppPurchaseManager.Instance;
@@ -121,7 +121,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job21_TextsComeFromTheLanguageTable()
+        public void TextsComeFromTheLanguageTable()
         {
             var session = new GameSession();
             string screens = session.Screen;

@@ -9,13 +9,13 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 4-9 in the level (its layout: src/Content/VankovkaContent.cs): the round's start,
+    /// In the level (its layout: src/Content/VankovkaContent.cs): the round's start,
     /// moving, taking items, the pause view, the interactive objects and hiding.
     /// </summary>
     public class RoundJobTests
     {
         [Fact]
-        public void Job04_RoundStart()
+        public void RoundStart()
         {
             var session = new GameSession(1);
             session.Do("tap ButtonStart", "tap Normal", "tap ButtonStart");
@@ -58,7 +58,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job05_MovingAndLooking()
+        public void MovingAndLooking()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Player player = session.Player;
@@ -89,7 +89,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job06_TakingItems()
+        public void TakingItems()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Player player = session.Player;
@@ -122,7 +122,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job07_PauseView()
+        public void PauseView()
         {
             var session = new GameSession(1).StartLevel(EDifficulty.Easy);
             session.Do("move 0 1 1", "wait 0.2", "tap ButtonTake", "move -1 0 1", "wait 0.2", "tap ButtonTake");
@@ -146,7 +146,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job08_InteractiveObjects()
+        public void InteractiveObjects()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Player player = session.Player;
@@ -192,7 +192,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job09_Hiding()
+        public void Hiding()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Player player = session.Player;

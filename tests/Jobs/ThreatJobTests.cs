@@ -9,12 +9,12 @@ using Xunit;
 namespace Game.Tests.Jobs
 {
     /// <summary>
-    /// Jobs 10-14: the guards, being caught, the security, the visitor's script and the traps.
+    /// The guards, being caught, the security, the visitor's script and the traps.
     /// </summary>
     public class ThreatJobTests
     {
         [Fact]
-        public void Job10_Guards()
+        public void Guards()
         {
             var session = new GameSession(1).StartLevel();
             Enemy patrol = session.Director.Enemies[0];
@@ -44,7 +44,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job11_Caught()
+        public void Caught()
         {
             var session = new GameSession(1).StartLevel();
             GameplayDirector director = session.Director;
@@ -75,7 +75,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job12_Security()
+        public void Security()
         {
             var session = new GameSession(1).StartLevel();
             var camera = Object.FindObjectOfType<SecurityCamera>();
@@ -105,7 +105,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job13_VisitorScript()
+        public void VisitorScript()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             var visitor = Object.FindObjectOfType<NPC>();
@@ -124,7 +124,7 @@ namespace Game.Tests.Jobs
         }
 
         [Fact]
-        public void Job14_Traps()
+        public void Traps()
         {
             var session = new GameSession().StartLevel(EDifficulty.Easy);
             Trap trap = session.Director.TrapsManager.SpawnTrap(new Vector3(0.0f, 0.0f, 2.0f));
